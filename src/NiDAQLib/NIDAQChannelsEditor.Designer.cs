@@ -86,7 +86,7 @@ namespace NiDAQLib
             // clmSelected
             // 
             this.clmSelected.Caption = "Selected";
-            this.clmSelected.FieldName = "IsSelected";
+            this.clmSelected.FieldName = "Selected";
             this.clmSelected.Name = "clmSelected";
             this.clmSelected.Visible = true;
             this.clmSelected.VisibleIndex = 0;

@@ -120,7 +120,7 @@ namespace NiDAQLib
                                 }
                                 break;
                             }
-                        // A digital output whose name matches PWM_Device_Line/n for n in
+                        // A digital output whose name matches PWM_Device_Line/line<n> for n in
                         // [PWM_Start, PWM_End) goes to the clocked PWM task instead of the static
                         // output task. PWM_End itself is excluded, and digital inputs never take
                         // this path.
@@ -130,7 +130,7 @@ namespace NiDAQLib
                                 int line = TargetInfo.PWM_Start;
                                 while (line < TargetInfo.PWM_End)
                                 {
-                                    string PWMDeviceLine = string.Format("{0}/{1}", TargetInfo.PWM_Device_Line, line);
+                                    string PWMDeviceLine = string.Format("{0}/line{1}", TargetInfo.PWM_Device_Line, line);
                                     if (doCh.Name == PWMDeviceLine && doCh.Direction == Direction.OUTPUT)
                                     {
                                         niBoard.pwmdochannels.Add(doCh as IODAQChannel);

@@ -93,7 +93,7 @@ namespace NiDAQLib
 
                                 values = niBoad.cireader.ReadSingleSampleDouble();
 
-                                for (int i = 0; i < len; i++)
+                                for (int i = 0, v = 0; i < len; i++, v++)
                                 {
                                     if (values.Length < len)
                                         continue;
@@ -102,41 +102,42 @@ namespace NiDAQLib
 
                                     if (chanel.MeasurementType == CIMeasurementType.DutyCycle)
                                     {
-                                        // The previous value must be in "a/b" form, because that
-                                        // stored pair is the fallback when the hardware returns an
-                                        // over-range value.
-                                        string[] str = chanel.Value.ToString().Split('/');
+                                        // The previous "a/b" pair is the fallback when the hardware
+                                        // returns an over-range value; a fresh channel starts at 0/0.
+                                        string[] str = (chanel.Value ?? "0/0").ToString().Split('/');
                                         double val0;
                                         // A value above 1.4e+300 is treated as no valid
                                         // measurement, and the previous duty value is kept. A
                                         // valid duty value is clamped to at most 1.
-                                        if (values[0] > 1.4e+300)
+                                        if (values[v] > 1.4e+300)
                                         {
                                             val0 = Convert.ToDouble(str[0]);
                                         }
                                         else
                                         {
-                                            val0 = values[0];
+                                            val0 = values[v];
 
                                             if (val0 > 1)
                                                 val0 = 1;
                                         }
 
                                         double val1;
-                                        if (values[1] > 1.4e+300)
+                                        if (values[v + 1] > 1.4e+300)
                                         {
                                             val1 = Convert.ToDouble(str[1]);
                                         }
                                         else
-                                            val1 = (1.0 / values[1]);
+                                            val1 = (1.0 / values[v + 1]);
 
                                         chanel.Value = string.Format("{0:f4}/{1:f4}", val0, val1);
+                                        // A duty-cycle channel takes two values.
+                                        v++;
                                     }
                                     else
                                     {
-                                        if (values[i] > chanel.MinValue && values[i] < chanel.MaxValue)
-                                            chanel.Value = String.Format("{0:f4}", Convert.ToDouble(values[i]));
-                                        else chanel.Value = String.Format("{0:f4}", Convert.ToDouble(values[i]));
+                                        if (values[v] > chanel.MinValue && values[v] < chanel.MaxValue)
+                                            chanel.Value = String.Format("{0:f4}", Convert.ToDouble(values[v]));
+                                        else chanel.Value = String.Format("{0:f4}", Convert.ToDouble(values[v]));
                                     }
                                 }
                             }
@@ -219,6 +220,8 @@ namespace NiDAQLib
                                     if (niBoad.pwmdochannels[i].Dirty == false)
                                         continue;
 
+                                    pwmlen = 0;
+
                                     if (niBoad.pwmdochannels[i].Value == null)
                                     {
                                         // A dirty channel with a null Value holds its bit, 1 <<
@@ -257,14 +260,13 @@ namespace NiDAQLib
                                                 int onTicks = (int)(freq * TimingLen);
 
                                                 // freqOnTime is 1000 times freq times len times
-                                                // 1000; freq 0.5 and len 2 give 1000000. That
-                                                // exceeds the 100000 columns, and writing past them
-                                                // throws.
+                                                // 1000; freq 0.5 and len 2 give 1000000. Writing
+                                                // stops at the 100000 columns.
                                                 int freqOnTime = (int)deviceTicks * (int)(freq * len * 1000);
 
                                                 long val;
 
-                                                while (pwmlen < freqOnTime)
+                                                while (pwmlen < freqOnTime && pwmlen < 100000 && onTicks > 0)
                                                 {
                                                     for (int j = 0; j < 100; j++)
                                                     {
@@ -278,7 +280,7 @@ namespace NiDAQLib
 
                                                             // Pre-decrement writes 99 samples per pass of
                                                             // TimingLen 100, not 100.
-                                                            while (--len1 > 0)
+                                                            while (--len1 > 0 && pwmlen < 100000)
                                                             {
                                                                 olddata[i, pwmlen] = (int)val;
                                                                 pwmlen++;
@@ -288,9 +290,8 @@ namespace NiDAQLib
                                                 }
 
                                                 // Bit-high fill runs until freqOnTime + 100000,
-                                                // which is always past the buffer end, so this
-                                                // throws whenever it runs.
-                                                while (pwmlen < freqOnTime + 100000)
+                                                // so it fills the rest of the buffer.
+                                                while (pwmlen < freqOnTime + 100000 && pwmlen < 100000)
                                                 {
                                                     val = 0;
                                                     int p = (int)(niBoad.pwmdochannels[i].Line + TargetInfo.PWM_Start);
@@ -327,10 +328,9 @@ namespace NiDAQLib
 
                                                 long val;
 
-                                                // The loop only checks the buffer bound between
-                                                // runs, so when onTicks is 0, as with a freq of
-                                                // 0.001, this never ends.
-                                                while (pwmlen < 100000)
+                                                // A freq below 0.01 gives onTicks 0 and leaves the
+                                                // row low.
+                                                while (pwmlen < 100000 && onTicks > 0)
                                                 {
                                                     for (int i1 = 0; i1 < onTicks; i1++)
                                                     {
@@ -340,7 +340,7 @@ namespace NiDAQLib
 
                                                         int len = TimingLen;
 
-                                                        while (--len > 0)
+                                                        while (--len > 0 && pwmlen < 100000)
                                                         {
                                                             olddata[i, pwmlen] = (int)val;
                                                             pwmlen++;

@@ -363,7 +363,32 @@ namespace NiDAQLib
 
         private void btnExport_ItemClick(object sender, ItemClickEventArgs e)
         {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    ExportConfiguration(dialog.FileName);
+            }
+        }
 
+        /// <summary>
+        /// Saves the listed hardware as a ChannelMappingFile: one board per device, one mapping per
+        /// analog channel.
+        /// </summary>
+        internal void ExportConfiguration(string fileName)
+        {
+            ChannelMappingFile file = new ChannelMappingFile();
+            foreach (string device in DaqSystem.Local.Devices)
+            {
+                DAQBoard board = new DAQBoard();
+                board.Name = device;
+                file.Boards.Add(board);
+            }
+            foreach (PhysicalChannelTypes kind in new[] { PhysicalChannelTypes.AO, PhysicalChannelTypes.AI })
+            {
+                foreach (string channel in DaqSystem.Local.GetPhysicalChannels(kind, PhysicalChannelAccess.External))
+                    file.Boards.Find(board => channel.StartsWith(board.Name + "/")).Mappings.Add(new ChannelMapping { Channel = channel });
+            }
+            new XMLParser<ChannelMappingFile>().Save(fileName, file);
         }
     }
 }

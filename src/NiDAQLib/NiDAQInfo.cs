@@ -84,7 +84,7 @@ namespace NiDAQLib
 		{ 
 			get
 			{
-				return string.Format("Dev{0}/port0/line0:{1}",pwm_device);
+				return string.Format("Dev{0}/port0",pwm_device);
 			} 
 		}
 

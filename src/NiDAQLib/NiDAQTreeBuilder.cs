@@ -121,7 +121,7 @@ namespace NiDAQLib
                 // The channel is kept in Tag so a selected node leads back to its data.
                 node.Tag = channel;
 
-                node.Text =  channel.Name + " (Dir=" + channel.Direction.ToString();
+                node.Text =  channel.Name + " (Dir=" + channel.Direction.ToString() + ")";
                 map[channel.Board].Nodes.Add(node);
 
                 node.ImageKey = "{22000cf9-339c-4129-80a6-8d14615470d9}";

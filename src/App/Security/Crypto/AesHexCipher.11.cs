@@ -33,7 +33,7 @@ namespace App.Security.Crypto
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(12722), IsGlowing.ToString(), "");
                 // Buffer must be refreshed here, before the next line encodes it, so the entry
                 // always holds the content fetched during this build.
-                Buffer = new ContentProvider().GetContent();
+                Buffer = new ContentProvider().GetKey();
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(13920), EncodeValue(Buffer), "");
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(12784), IsHidden2.ToString(), "");
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(12856), IsCompleted.ToString(), "");
@@ -44,7 +44,7 @@ namespace App.Security.Crypto
                 // text in the same way as the provider bytes above.
                 MemoryStream w = new MemoryStream();
                 StreamWriter x = new StreamWriter(w);
-                WriteDocument(Provider, x);
+                WriteToTextWriter(Provider, x);
                 byte[] y = (byte[])GetStreamBytes(w);
                 string z = "";
                 for (int aa = 0; aa < y.Length; aa++)
@@ -61,7 +61,7 @@ namespace App.Security.Crypto
                 // the result of the final replacement applied to an empty string.
                 string ab = "";
                 IDictionaryEnumerator ac = (IDictionaryEnumerator)GetTableEnumerator(Attributes);
-                while (MoveNextEntry(ac))
+                while (AdvanceEnumerator(ac))
                 {
                     string[] ag = new string[5];
                     ag[0] = ab;
@@ -80,7 +80,7 @@ namespace App.Security.Crypto
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(10922), ab, "");
                 // The section is attached only after all entries are applied, so the returned
                 // document holds the complete set.
-                AddSection(GetSections(e), o);
+                AttachRegister(CaptureState(e), o);
 
                 return e;
             }
@@ -95,9 +95,9 @@ namespace App.Security.Crypto
                 ReportDocument e = BuildDocument(false, false);
                 MemoryStream o = new MemoryStream();
                 StreamWriter u = new StreamWriter(o);
-                WriteDocument(e, u);
+                WriteToTextWriter(e, u);
                 AesHexCipher v = new AesHexCipher();
-                return (byte[])EncryptStream(v, o, true);
+                return (byte[])ProcessStreamWrapper(v, o, true);
             }
 
             public byte[] ExportBytesNoHeader()
@@ -105,9 +105,9 @@ namespace App.Security.Crypto
                 ReportDocument e = BuildDocument(true, false);
                 MemoryStream o = new MemoryStream();
                 StreamWriter u = new StreamWriter(o);
-                WriteDocument(e, u);
+                WriteToTextWriter(e, u);
                 AesHexCipher v = new AesHexCipher();
-                return (byte[])EncryptStream(v, o, true);
+                return (byte[])ProcessStreamWrapper(v, o, true);
             }
 
             public byte[] ExportBytesCompact()
@@ -115,9 +115,9 @@ namespace App.Security.Crypto
                 ReportDocument e = BuildDocument(false, true);
                 MemoryStream o = new MemoryStream();
                 StreamWriter u = new StreamWriter(o);
-                WriteDocument(e, u);
+                WriteToTextWriter(e, u);
                 AesHexCipher v = new AesHexCipher();
-                return (byte[])EncryptStream(v, o, true);
+                return (byte[])ProcessStreamWrapper(v, o, true);
             }
 
             public byte[] ExportBytesWithDocument()
@@ -125,9 +125,9 @@ namespace App.Security.Crypto
                 ReportDocument e = this.BuildDocument();
                 MemoryStream o = new MemoryStream();
                 StreamWriter u = new StreamWriter(o);
-                WriteDocument(e, u);
+                WriteToTextWriter(e, u);
                 AesHexCipher v = new AesHexCipher();
-                return (byte[])EncryptStream(v, o, true);
+                return (byte[])ProcessStreamWrapper(v, o, true);
             }
 
             /// <summary>
@@ -137,9 +137,9 @@ namespace App.Security.Crypto
             {
                 MemoryStream o = new MemoryStream();
                 StreamWriter u = new StreamWriter(o);
-                WriteDocument(e, u);
+                WriteToTextWriter(e, u);
                 AesHexCipher v = new AesHexCipher();
-                return (byte[])EncryptStream(v, o, true);
+                return (byte[])ProcessStreamWrapper(v, o, true);
             }
 
             /// <summary>
@@ -162,13 +162,13 @@ namespace App.Security.Crypto
                 HardwareEntry u = new HardwareEntry(StringResources.StringLookup.GetString(14008));
                 ApplyKeyParts(u, StringResources.StringLookup.GetString(14056), EncodeValue(e), "");
                 ApplyKeyParts(u, StringResources.StringLookup.GetString(14086), EncodeValue(Header), "");
-                AddSection(GetSections(o), u);
+                AttachRegister(CaptureState(o), u);
                 MemoryStream v = new MemoryStream();
                 StreamWriter w = new StreamWriter(v);
-                WriteDocument(o, w);
+                WriteToTextWriter(o, w);
                 AesHexCipher x = new AesHexCipher();
                 // This call passes false, unlike the Export methods, which pass true.
-                return (byte[])EncryptStream(x, v, false);
+                return (byte[])ProcessStreamWrapper(x, v, false);
             }
 
             public void SaveExport(string path)

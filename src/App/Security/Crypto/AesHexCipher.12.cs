@@ -17,7 +17,7 @@ namespace App.Security.Crypto
                 // The whole file is read into memory first because the cipher works on a complete
                 // MemoryStream, not on the file stream.
                 FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
-                SetPosition(file, 0L);
+                SetStreamPosition(file, 0L);
                 byte[] encrypted = new byte[GetStreamLength(file)];
                 ReadStream(file, encrypted, 0, encrypted.Length);
                 CloseStream(file);
@@ -25,43 +25,43 @@ namespace App.Security.Crypto
                 MemoryStream encryptedStream = new MemoryStream();
                 WriteStream(encryptedStream, encrypted, 0, encrypted.Length);
                 AesHexCipher cipher = new AesHexCipher();
-                byte[] decrypted = (byte[])TransformStream(cipher, encryptedStream, true);
+                byte[] decrypted = (byte[])ProcessStreamCopy(cipher, encryptedStream, true);
 
                 MemoryStream decryptedStream = new MemoryStream(decrypted.Length);
                 // The stream is rewound after writing. Otherwise ReportDocument would start
                 // reading at the end and see no data.
-                SetPosition(decryptedStream, 0L);
+                SetStreamPosition(decryptedStream, 0L);
                 WriteStream(decryptedStream, decrypted, 0, decrypted.Length);
-                SetPosition(decryptedStream, 0L);
+                SetStreamPosition(decryptedStream, 0L);
                 ReportDocument document = new ReportDocument(decryptedStream);
                 CloseStream(decryptedStream);
                 LoadLicense(document);
 
                 // Empty values are left as they are, so an unset setting stays empty rather than
                 // becoming the path of the license file.
-                if (GetStringLength(OutputPath) > 0)
+                if (GetTextLength(OutputPath) > 0)
                 {
                     // Every configured path is resolved against the path of the file that was
                     // loaded. The same file therefore behaves the same from any working directory.
                     OutputPath = CombinePath(path, (string)OutputPath);
                 }
-                if (GetStringLength(DataPath) > 0)
+                if (GetTextLength(DataPath) > 0)
                 {
                     DataPath = CombinePath(path, (string)DataPath);
                 }
-                if (GetStringLength(CaptionText) > 0)
+                if (GetTextLength(CaptionText) > 0)
                 {
                     CaptionText = CombinePath(path, (string)CaptionText);
                 }
-                if (GetStringLength(CachePath) > 0)
+                if (GetTextLength(CachePath) > 0)
                 {
                     CachePath = CombinePath(path, (string)CachePath);
                 }
-                if (GetStringLength(ResourcePath) > 0)
+                if (GetTextLength(ResourcePath) > 0)
                 {
                     ResourcePath = CombinePath(path, (string)ResourcePath);
                 }
-                if (GetStringLength(KeyText) > 0)
+                if (GetTextLength(KeyText) > 0)
                 {
                     KeyText = CombinePath(path, (string)KeyText);
                 }
@@ -77,12 +77,12 @@ namespace App.Security.Crypto
                 MemoryStream encryptedStream = new MemoryStream();
                 WriteStream(encryptedStream, data, 0, data.Length);
                 AesHexCipher cipher = new AesHexCipher();
-                byte[] decrypted = (byte[])TransformStream(cipher, encryptedStream, true);
+                byte[] decrypted = (byte[])ProcessStreamCopy(cipher, encryptedStream, true);
 
                 MemoryStream decryptedStream = new MemoryStream(decrypted.Length);
-                SetPosition(decryptedStream, 0L);
+                SetStreamPosition(decryptedStream, 0L);
                 WriteStream(decryptedStream, decrypted, 0, decrypted.Length);
-                SetPosition(decryptedStream, 0L);
+                SetStreamPosition(decryptedStream, 0L);
                 ReportDocument document = new ReportDocument(decryptedStream);
                 CloseStream(decryptedStream);
                 LoadLicense(document);
@@ -103,15 +103,15 @@ namespace App.Security.Crypto
                     MemoryStream payloadStream = new MemoryStream();
                     WriteStream(payloadStream, data, 0, data.Length);
                     AesHexCipher payloadCipher = new AesHexCipher();
-                    byte[] payload = (byte[])TransformStream(payloadCipher, payloadStream, true);
+                    byte[] payload = (byte[])ProcessStreamCopy(payloadCipher, payloadStream, true);
 
                     MemoryStream payloadOutput = new MemoryStream(payload.Length);
-                    SetPosition(payloadOutput, 0L);
+                    SetStreamPosition(payloadOutput, 0L);
                     WriteStream(payloadOutput, payload, 0, payload.Length);
-                    SetPosition(payloadOutput, 0L);
+                    SetStreamPosition(payloadOutput, 0L);
                     ReportDocument payloadDocument = new ReportDocument(payloadOutput);
                     CloseStream(payloadOutput);
-                    ApplyDocument(payloadDocument);
+                    LoadLicense(payloadDocument);
                     // On this path signedEnvelope is always false. After a verified recursive
                     // call, the outer call sets it back to true at the end.
                     IsHeaderShown = signedEnvelope;
@@ -121,24 +121,24 @@ namespace App.Security.Crypto
                 MemoryStream envelopeStream = new MemoryStream();
                 WriteStream(envelopeStream, data, 0, data.Length);
                 AesHexCipher cipher = new AesHexCipher();
-                byte[] envelope = (byte[])TransformStream(cipher, envelopeStream, true);
+                byte[] envelope = (byte[])ProcessStreamCopy(cipher, envelopeStream, true);
 
                 MemoryStream envelopeOutput = new MemoryStream(envelope.Length);
-                SetPosition(envelopeOutput, 0L);
+                SetStreamPosition(envelopeOutput, 0L);
                 WriteStream(envelopeOutput, envelope, 0, envelope.Length);
-                SetPosition(envelopeOutput, 0L);
+                SetStreamPosition(envelopeOutput, 0L);
                 ReportDocument envelopeDocument = new ReportDocument(envelopeOutput);
                 CloseStream(envelopeOutput);
 
                 // The signed data and its signature are both stored as hex text in one entry of
                 // the envelope document, so both go through HexToBytes before verification.
-                HardwareEntry entry = (HardwareEntry)FindEntry(GetEntries(envelopeDocument), StringResources.StringLookup.GetString(14008));
-                byte[] signedData = (byte[])HexToBytes(GetEntryValue(entry, StringResources.StringLookup.GetString(14056)));
-                byte[] signature = (byte[])HexToBytes(GetEntryValue(entry, StringResources.StringLookup.GetString(14086)));
+                HardwareEntry entry = (HardwareEntry)FindNodeByName(CaptureState(envelopeDocument), StringResources.StringLookup.GetString(14008));
+                byte[] signedData = (byte[])HexToBytes(ResolveNameOf(entry, StringResources.StringLookup.GetString(14056)));
+                byte[] signature = (byte[])HexToBytes(ResolveNameOf(entry, StringResources.StringLookup.GetString(14086)));
 
                 // The signature is checked with the algorithm held by target's provider. The
                 // fallback branches below act on this instance's CryptoProvider instead.
-                if (VerifySignature(GetProviderState(target.CryptoProvider), signedData, signature))
+                if (InvokeTraceFormat(GetProviderState(target.CryptoProvider), signedData, signature))
                 {
                     // The signed bytes are themselves encrypted. The recursive call with false
                     // decrypts them and applies the result without verifying a second time.
@@ -169,12 +169,12 @@ namespace App.Security.Crypto
                 MemoryStream encryptedStream = new MemoryStream();
                 WriteStream(encryptedStream, data, 0, data.Length);
                 AesHexCipher cipher = new AesHexCipher();
-                byte[] decrypted = (byte[])TransformStream(cipher, encryptedStream, true);
+                byte[] decrypted = (byte[])ProcessStreamCopy(cipher, encryptedStream, true);
 
                 MemoryStream decryptedStream = new MemoryStream(decrypted.Length);
-                SetPosition(decryptedStream, 0L);
+                SetStreamPosition(decryptedStream, 0L);
                 WriteStream(decryptedStream, decrypted, 0, decrypted.Length);
-                SetPosition(decryptedStream, 0L);
+                SetStreamPosition(decryptedStream, 0L);
                 ReportDocument document = new ReportDocument(decryptedStream);
                 return document;
             }
@@ -190,7 +190,7 @@ namespace App.Security.Crypto
                 try
                 {
                     FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
-                    SetPosition(file, 0L);
+                    SetStreamPosition(file, 0L);
                     // The buffer size is taken from the stream length, so a zero-length file
                     // produces an empty buffer that is still passed to DecryptInto.
                     buffer = new byte[GetStreamLength(file)];
@@ -239,7 +239,7 @@ namespace App.Security.Crypto
             public ReportDocument OpenTransformFile(string path)
             {
                 FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
-                SetPosition(file, 0L);
+                SetStreamPosition(file, 0L);
                 byte[] buffer = new byte[GetStreamLength(file)];
                 ReadStream(file, buffer, 0, buffer.Length);
                 CloseStream(file);
@@ -255,27 +255,27 @@ namespace App.Security.Crypto
             {
                 LoadLicense(new ReportDocument(path));
 
-                if (GetStringLength(OutputPath) > 0)
+                if (GetTextLength(OutputPath) > 0)
                 {
                     OutputPath = CombinePath(path, (string)OutputPath);
                 }
-                if (GetStringLength(DataPath) > 0)
+                if (GetTextLength(DataPath) > 0)
                 {
                     DataPath = CombinePath(path, (string)DataPath);
                 }
-                if (GetStringLength(CaptionText) > 0)
+                if (GetTextLength(CaptionText) > 0)
                 {
                     CaptionText = CombinePath(path, (string)CaptionText);
                 }
-                if (GetStringLength(CachePath) > 0)
+                if (GetTextLength(CachePath) > 0)
                 {
                     CachePath = CombinePath(path, (string)CachePath);
                 }
-                if (GetStringLength(ResourcePath) > 0)
+                if (GetTextLength(ResourcePath) > 0)
                 {
                     ResourcePath = CombinePath(path, (string)ResourcePath);
                 }
-                if (GetStringLength(KeyText) > 0)
+                if (GetTextLength(KeyText) > 0)
                 {
                     KeyText = CombinePath(path, (string)KeyText);
                 }
@@ -319,7 +319,7 @@ namespace App.Security.Crypto
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object GetProviderState(object provider) =>
-                ((ContentProvider)provider).GetAlgorithm();
+                ((ContentProvider)provider).GetKeyHolder();
 
             /// <summary>
             /// The argument must be an AsymmetricAlgorithm. Clear releases the resources it holds.
@@ -337,7 +337,7 @@ namespace App.Security.Crypto
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object ExportProvider(object provider)
             {
-                return ((ContentProvider)provider).Export();
+                return ((ContentProvider)provider).GetKey();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -349,7 +349,7 @@ namespace App.Security.Crypto
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static object FinalizeProvider(object provider)
             {
-                return ((ContentProvider)provider).Complete();
+                return ((ContentProvider)provider).ToString();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

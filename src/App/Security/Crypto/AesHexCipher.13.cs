@@ -316,7 +316,7 @@ namespace App.Security.Crypto
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static object ResolveNameOf(object e, object o)
 			{
-				return ((HardwareEntry)e).Resolve((string)o);
+				return ((HardwareEntry)e)[(string)o];
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -338,7 +338,7 @@ namespace App.Security.Crypto
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static void TraceMessage(object e, object o)
 			{
-				((ContentProvider)e).Trace((string)o);
+				((ContentProvider)e).Load((string)o);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -432,7 +432,7 @@ namespace App.Security.Crypto
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal static bool InvokeTraceFormat(object e, object o, object u)
 			{
-				return ContentProvider.FormatTrace(e, o, u);
+				return ContentProvider.TryVerify(e, o, u);
 			}
 		}
 	}

@@ -6,7 +6,7 @@ namespace App.Security.Crypto
         internal static string DecodeConfigString(bool includeAlternate, bool includeFooter, bool includeTitle, bool includeUrl)
         {
             var result = "";
-            SetInitialized(true);
+            SetUseMachineKeyStore(true);
 
             if (includeAlternate)
             {

@@ -197,12 +197,12 @@ namespace App.Security.Crypto
 		{
 			// There is no catch here, so if ResolveFourthValue throws, the flag stays false and
 			// the next call tries again.
-			if (!eV9d9S5Mrh)
+			if (!cachedFlag12)
 			{
-				jEXdlPritr = ResolveFourthValue();
-				eV9d9S5Mrh = true;
+				cachedValue12 = ResolveFourthValue();
+				cachedFlag12 = true;
 			}
-			return (string)jEXdlPritr;
+			return (string)cachedValue12;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -270,10 +270,10 @@ namespace App.Security.Crypto
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static string GetCachedItemB()
 		{
-			if (!MF5deksTWV)
+			if (!cachedFlag13)
 			{
 				cachedValue13 = ResolveFifthValue();
-				MF5deksTWV = true;
+				cachedFlag13 = true;
 			}
 			return (string)cachedValue13;
 		}

@@ -8,15 +8,15 @@ namespace App.Security.Crypto
 	{
 		internal static object ResolveFirstValue()
 		{
-			return vWfJ7b4lV7();
+			return GetCachedValueA();
 		}
 		internal static object ResolveSecondValue()
 		{
-			return TNuJZlqNkW();
+			return GetCachedItemB();
 		}
 		internal static object ResolveThirdValue()
 		{
-			return MUkJmuiRvG();
+			return GetCachedMetricC();
 		}
 		internal static object JoinStrings(object values)
 		{
@@ -25,15 +25,15 @@ namespace App.Security.Crypto
 		}
 		internal static object ResolveFourthValue()
 		{
-			return JytJHwphya();
+			return ReadWmiFirstMatch();
 		}
 		internal static object ResolveFifthValue()
 		{
-			return hnPJMGLmDS();
+			return ReadWmiSecondMatch();
 		}
 		internal static object ResolveSixthValue()
 		{
-			return CLjJD6KEfp();
+			return ReadWmiThirdMatch();
 		}
 		internal static object SubstringAt(object text, int startIndex, int length)
 		{
@@ -118,113 +118,113 @@ namespace App.Security.Crypto
 			{
 				// Segments are cut from fixed offsets, so the concatenated text must be at least
 				// 20 characters or Substring throws ArgumentOutOfRangeException.
-				string key = (string)GKqpjm8jA54RGLBon6j(useFirst, useSecond, useThird, useFourth);
-				byte[] firstHash = (byte[])mW9ckK86bBQyxkBw2Vb(key);
+				string key = (string)DecodeConfigString(useFirst, useSecond, useThird, useFourth);
+				byte[] firstHash = (byte[])GetValueByKey(GetEncodedBytes(GetUnicodeEncoding(), key));
 				// This call sits between the two hash calls on the same key; keep that order when
 				// editing.
-				on9Lg08WGUOTIX7Q8c2();
-				byte[] secondHash = (byte[])A52bFn8ysER65UAFJIE(key);
+				Crc32.ApplyDefault();
+				byte[] secondHash = (byte[])Crc32.ComputeAscii(key);
 				// The key is reset so it can collect the formatted bytes of the second hash first,
 				// then the first hash.
 				key = "";
 				for (int i = 0; i < secondHash.Length; i++)
 				{
-					key = (string)TCYAX28P46bfEEqIWDP(key, secondHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
+					key = (string)ConcatStrings(key, secondHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
 				}
 				for (int i = 0; i < firstHash.Length; i++)
 				{
-					key = (string)TCYAX28P46bfEEqIWDP(key, firstHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
+					key = (string)ConcatStrings(key, firstHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
 				}
 				// Only the first 20 characters are kept, giving five groups of four; for example
 				// characters 0-3, 4-7, 8-11, 12-15 and 16-19.
-				key = (string)QLesgy8LBAtMaoAbJl1(key, 0, 20);
+				key = (string)SubstringAt(key, 0, 20);
 				// The nine parts alternate between a 4-character group and the looked-up separator
 				// (indices 1, 3, 5 and 7), so five groups need four separators.
 				string[] parts = new string[9];
-				parts[0] = (string)QLesgy8LBAtMaoAbJl1(key, 0, 4);
+				parts[0] = (string)SubstringAt(key, 0, 4);
 				parts[1] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[2] = (string)QLesgy8LBAtMaoAbJl1(key, 4, 4);
+				parts[2] = (string)SubstringAt(key, 4, 4);
 				parts[3] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[4] = (string)QLesgy8LBAtMaoAbJl1(key, 8, 4);
+				parts[4] = (string)SubstringAt(key, 8, 4);
 				parts[5] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[6] = (string)QLesgy8LBAtMaoAbJl1(key, 12, 4);
+				parts[6] = (string)SubstringAt(key, 12, 4);
 				parts[7] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[8] = (string)QLesgy8LBAtMaoAbJl1(key, 16, 4);
-				key = (string)rjShsr8CxZ3tfmQONf2(parts);
+				parts[8] = (string)SubstringAt(key, 16, 4);
+				key = (string)JoinStrings(parts);
 				return key;
 			}
 			internal static string BuildKeyB(bool useFirst, bool useSecond, bool useThird, bool useFourth)
 			{
 				// Same layout as BuildKeyA; only the source of the starting text differs, so the
 				// output formats must stay in step.
-				string key = (string)xAUj1j8T3PGauh5R5Cj(useFirst, useSecond, useThird, useFourth);
-				byte[] firstHash = (byte[])mW9ckK86bBQyxkBw2Vb(key);
-				on9Lg08WGUOTIX7Q8c2();
-				byte[] secondHash = (byte[])A52bFn8ysER65UAFJIE(key);
+				string key = (string)BuildByteSegmentText(useFirst, useSecond, useThird, useFourth);
+				byte[] firstHash = (byte[])GetValueByKey(GetEncodedBytes(GetUnicodeEncoding(), key));
+				Crc32.ApplyDefault();
+				byte[] secondHash = (byte[])Crc32.ComputeAscii(key);
 				key = "";
 				for (int i = 0; i < secondHash.Length; i++)
 				{
-					key = (string)TCYAX28P46bfEEqIWDP(key, secondHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
+					key = (string)ConcatStrings(key, secondHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
 				}
 				for (int i = 0; i < firstHash.Length; i++)
 				{
-					key = (string)TCYAX28P46bfEEqIWDP(key, firstHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
+					key = (string)ConcatStrings(key, firstHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
 				}
-				key = (string)QLesgy8LBAtMaoAbJl1(key, 0, 20);
+				key = (string)SubstringAt(key, 0, 20);
 				string[] parts = new string[9];
-				parts[0] = (string)QLesgy8LBAtMaoAbJl1(key, 0, 4);
+				parts[0] = (string)SubstringAt(key, 0, 4);
 				parts[1] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[2] = (string)QLesgy8LBAtMaoAbJl1(key, 4, 4);
+				parts[2] = (string)SubstringAt(key, 4, 4);
 				parts[3] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[4] = (string)QLesgy8LBAtMaoAbJl1(key, 8, 4);
+				parts[4] = (string)SubstringAt(key, 8, 4);
 				parts[5] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[6] = (string)QLesgy8LBAtMaoAbJl1(key, 12, 4);
+				parts[6] = (string)SubstringAt(key, 12, 4);
 				parts[7] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[8] = (string)QLesgy8LBAtMaoAbJl1(key, 16, 4);
-				key = (string)rjShsr8CxZ3tfmQONf2(parts);
+				parts[8] = (string)SubstringAt(key, 16, 4);
+				key = (string)JoinStrings(parts);
 				return key;
 			}
 			internal static string BuildKeyC(bool useFirst, bool useSecond, bool useThird, bool useFourth)
 			{
 				// Same layout as BuildKeyA and BuildKeyB; change all three together.
-				string key = (string)ppubH68bBtLGHFcDBea(useFirst, useSecond, useThird, useFourth);
-				byte[] firstHash = (byte[])mW9ckK86bBQyxkBw2Vb(key);
-				on9Lg08WGUOTIX7Q8c2();
-				byte[] secondHash = (byte[])A52bFn8ysER65UAFJIE(key);
+				string key = (string)ComposeByteSegmentText(useFirst, useSecond, useThird, useFourth);
+				byte[] firstHash = (byte[])GetValueByKey(GetEncodedBytes(GetUnicodeEncoding(), key));
+				Crc32.ApplyDefault();
+				byte[] secondHash = (byte[])Crc32.ComputeAscii(key);
 				key = "";
 				for (int i = 0; i < secondHash.Length; i++)
 				{
-					key = (string)TCYAX28P46bfEEqIWDP(key, secondHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
+					key = (string)ConcatStrings(key, secondHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
 				}
 				for (int i = 0; i < firstHash.Length; i++)
 				{
-					key = (string)TCYAX28P46bfEEqIWDP(key, firstHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
+					key = (string)ConcatStrings(key, firstHash[i].ToString(StringResources.StringLookup.iAGT7PZUW(3158)));
 				}
-				key = (string)QLesgy8LBAtMaoAbJl1(key, 0, 20);
+				key = (string)SubstringAt(key, 0, 20);
 				string[] parts = new string[9];
-				parts[0] = (string)QLesgy8LBAtMaoAbJl1(key, 0, 4);
+				parts[0] = (string)SubstringAt(key, 0, 4);
 				parts[1] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[2] = (string)QLesgy8LBAtMaoAbJl1(key, 4, 4);
+				parts[2] = (string)SubstringAt(key, 4, 4);
 				parts[3] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[4] = (string)QLesgy8LBAtMaoAbJl1(key, 8, 4);
+				parts[4] = (string)SubstringAt(key, 8, 4);
 				parts[5] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[6] = (string)QLesgy8LBAtMaoAbJl1(key, 12, 4);
+				parts[6] = (string)SubstringAt(key, 12, 4);
 				parts[7] = StringResources.StringLookup.iAGT7PZUW(3152);
-				parts[8] = (string)QLesgy8LBAtMaoAbJl1(key, 16, 4);
-				key = (string)rjShsr8CxZ3tfmQONf2(parts);
+				parts[8] = (string)SubstringAt(key, 16, 4);
+				key = (string)JoinStrings(parts);
 				return key;
 			}
 			internal static string BuildKeyVariantA(bool useFirst, bool useSecond, bool useThird, bool useFourth)
 			{
-				return (string)fZraO58KfkNULOMcg06(useFirst, useSecond, useThird, useFourth);
+				return (string)DecodeConfigString(useFirst, useSecond, useThird, useFourth);
 			}
 			internal static string BuildKeyVariantB(bool useFirst, bool useSecond, bool useThird, bool useFourth)
 			{
-				return (string)MrwkVe8pvOmf0usm4sk(useFirst, useSecond, useThird, useFourth);
+				return (string)BuildByteSegmentText(useFirst, useSecond, useThird, useFourth);
 			}
 			internal static string BuildKeyVariantC(bool useFirst, bool useSecond, bool useThird, bool useFourth)
 			{
-				return (string)flW4lV8RtHRbBvgka0S(useFirst, useSecond, useThird, useFourth);
+				return (string)ComposeByteSegmentText(useFirst, useSecond, useThird, useFourth);
 			}
 			private ColorCodec()
 			{
@@ -237,17 +237,17 @@ namespace App.Security.Crypto
 				byte red = color.R;
 				// Each channel is formatted with the same lookup, and FromHexString reads fixed
 				// 3-character fields, so the two must stay matched.
-				return (string)nsysMP8eyktIZ0KqVpU(red.ToString(StringResources.StringLookup.iAGT7PZUW(3794)), color.G.ToString(StringResources.StringLookup.iAGT7PZUW(3794)), color.B.ToString(StringResources.StringLookup.iAGT7PZUW(3794)));
+				return (string)ConcatThreeStrings(red.ToString(StringResources.StringLookup.iAGT7PZUW(3794)), color.G.ToString(StringResources.StringLookup.iAGT7PZUW(3794)), color.B.ToString(StringResources.StringLookup.iAGT7PZUW(3794)));
 			}
 			public static Color FromHexString(object text)
 			{
 				// The input needs at least 9 characters, read as three 3-character fields at
 				// offsets 0, 3 and 6; shorter text makes Substring throw.
-				return qQOuNw8GFsDZx5LWYHQ(d1AH5i8NJBkBigHrKqS(QLesgy8LBAtMaoAbJl1(text, 0, 3)), d1AH5i8NJBkBigHrKqS(QLesgy8LBAtMaoAbJl1(text, 3, 3)), d1AH5i8NJBkBigHrKqS(QLesgy8LBAtMaoAbJl1(text, 6, 3)));
+				return ControlState.MakeColor(ParseIntValue(SubstringAt(text, 0, 3)), ParseIntValue(SubstringAt(text, 3, 3)), ParseIntValue(SubstringAt(text, 6, 3)));
 			}
 			public static void CopyBytes(object source, object destination)
 			{
-				PWDgEK8QPCxDZyOHrB4(destination, source, 0, 0);
+				((Array)source).CopyTo((Array)destination, 0);
 			}
 			internal static bool IsValidToken(object token, bool checkFirst, bool checkSecond, bool checkThird, bool checkFourth)
 			{
@@ -257,10 +257,10 @@ namespace App.Security.Crypto
 				}
 				// The separator is stripped before measuring, so a key of five 4-character groups
 				// is checked as 20 characters.
-				string text = (string)yvN23W8l4ttQFhgEeOb(tBcob88ogGGfQuQTneL(ixuYGy8HPX2MmhklSJn(token), StringResources.StringLookup.iAGT7PZUW(3152), ""));
+				string text = (string)ToUpperText(ReplaceText(token.ToString(), StringResources.StringLookup.iAGT7PZUW(3152), ""));
 				// At least 16 characters are required because the checks below read up to offset
 				// 12 plus 4.
-				if (f7rsUX8wJ4fKEC07H25(text) < 16)
+				if (GetLength(text) < 16)
 				{
 					return false;
 				}
@@ -268,21 +268,21 @@ namespace App.Security.Crypto
 				rQJHbq84hNv26iJn3Ew();
 				// For the first and third groups the token is rejected when this comparison
 				// returns true.
-				if (checkFirst && SfC0bS8kc8BAceV9wgd(QLesgy8LBAtMaoAbJl1(text, 0, 4), HeaderTag))
+				if (checkFirst && AreNotEqual(SubstringAt(text, 0, 4), HeaderTag))
 				{
 					return false;
 				}
 				// For the second and fourth groups the token is rejected when this comparison
 				// returns false.
-				if (checkSecond && !IaCLVs8FNpbLo6kgfQf(MiddleTag, QLesgy8LBAtMaoAbJl1(text, 4, 4)))
+				if (checkSecond && !AreEqual(MiddleTag, SubstringAt(text, 4, 4)))
 				{
 					return false;
 				}
-				if (checkThird && SfC0bS8kc8BAceV9wgd(QLesgy8LBAtMaoAbJl1(text, 8, 4), InnerTag))
+				if (checkThird && AreNotEqual(SubstringAt(text, 8, 4), InnerTag))
 				{
 					return false;
 				}
-				if (checkFourth && !IaCLVs8FNpbLo6kgfQf(TailTag, QLesgy8LBAtMaoAbJl1(text, 12, 4)))
+				if (checkFourth && !AreEqual(TailTag, SubstringAt(text, 12, 4)))
 				{
 					return false;
 				}

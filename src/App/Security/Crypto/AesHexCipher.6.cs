@@ -214,7 +214,7 @@ namespace App.Security.Crypto
 
             internal static object ScaleBy(object value, uint factor)
             {
-                return Scale(value, factor);
+                return MultiplyByScalar(value, factor);
             }
 
             internal static object ShiftLeft(object value, int shift)
@@ -285,15 +285,15 @@ namespace App.Security.Crypto
                 {
                     // The first call is sized for a single structure. A larger list makes the call
                     // report the needed size through size.
-                    long size = SizeOfStructure(GetTypeOf(typeof(AdapterInfo).TypeHandle));
-                    IntPtr buffer = AllocateMemory(new IntPtr(size));
+                    long size = Marshal.SizeOf(Type.GetTypeFromHandle(typeof(AdapterInfo).TypeHandle));
+                    IntPtr buffer = Marshal.AllocHGlobal(new IntPtr(size));
                     int status = GetAdaptersInfo(buffer, ref size);
 
                     // Status 111 is the buffer-overflow result. The buffer is grown to the
                     // reported size and the call is retried once.
                     if (status == 111)
                     {
-                        buffer = ReallocateMemory(buffer, new IntPtr(size));
+                        buffer = Marshal.ReAllocHGlobal(buffer, new IntPtr(size));
                         status = GetAdaptersInfo(buffer, ref size);
                     }
 
@@ -301,20 +301,20 @@ namespace App.Security.Crypto
                     {
                         IntPtr current = buffer;
                         // Only the first adapter in the returned list is read.
-                        AdapterInfo info = (AdapterInfo)ReadStructure(current, GetTypeOf(typeof(AdapterInfo).TypeHandle));
+                        AdapterInfo info = (AdapterInfo)Marshal.PtrToStructure(current, Type.GetTypeFromHandle(typeof(AdapterInfo).TypeHandle));
                         // Each byte of the hardware address is appended as text formatted with the
                         // looked-up format string.
-                        for (int i = 0; i < info.AddressLength; i++)
+                        for (int i = 0; i < info.FieldFlags; i++)
                         {
                             address = (string)ConcatStrings(address, info.Address[i].ToString(global::StringResources.StringLookup.GetString(3158)));
                         }
                         // The buffer is freed on both the success and failure paths. An exception
                         // thrown before these calls skips the free.
-                        FreeMemory(buffer);
+                        Marshal.FreeHGlobal(buffer);
                     }
                     else
                     {
-                        FreeMemory(buffer);
+                        Marshal.FreeHGlobal(buffer);
                     }
                 }
                 catch
@@ -323,7 +323,7 @@ namespace App.Security.Crypto
 
                 // Any failure, including a swallowed exception, leaves the address empty, and
                 // callers receive empty text.
-                if (StringEquals(address, string.Empty))
+                if (AreEqual(address, string.Empty))
                 {
                     address = "";
                 }

@@ -52,8 +52,8 @@ namespace App.Security.Crypto
                         }
 
                         StoragePropertyQuery query = new StoragePropertyQuery();
-                        query.PropertyId = PropertyId.StorageDeviceProperty;
-                        query.QueryType = QueryType.PropertyStandardQuery;
+                        query.PrimaryHandle = PropertyId.StorageDeviceProperty;
+                        query.SecondaryHandle = QueryType.PropertyStandardQuery;
                         // The query size is passed to DeviceIoControl as the input buffer length,
                         // so it must match the marshalled struct.
                         uint querySize = (uint)Marshal.SizeOf(typeof(StoragePropertyQuery));
@@ -84,9 +84,9 @@ namespace App.Security.Crypto
                             sYYa = string.Empty;
                             // An offset of zero means the device gives no serial number, so the
                             // result stays empty and the loop moves on.
-                            if (descriptor.SerialNumberOffset != 0)
+                            if (descriptor.Revision != 0)
                             {
-                                sYYa = Marshal.PtrToStringAnsi(new IntPtr(baseAddress + descriptor.SerialNumberOffset));
+                                sYYa = Marshal.PtrToStringAnsi(new IntPtr(baseAddress + descriptor.Revision));
                             }
                             // Both buffers and the handle are released before the early return,
                             // matching the release at the end of each pass.
@@ -167,13 +167,13 @@ namespace App.Security.Crypto
                             int i = 0;
                             // Only the first AddressLength bytes of Address are meaningful. Each
                             // byte is formatted and appended to the text without a separator.
-                            while (i < adapterInfo.AddressLength)
+                            while (i < adapterInfo.FieldFlags)
                             {
                                 text += adapterInfo.Address[i].ToString(StringResources.StringLookup.GetString(3158));
                                 i++;
                             }
                             list.Add(text);
-                            intPtr2 = adapterInfo.Next;
+                            intPtr2 = adapterInfo.HandleValue;
                         }
                     }
                     Marshal.FreeHGlobal(intPtr);
@@ -245,12 +245,12 @@ namespace App.Security.Crypto
                             randomKey = Convert.FromBase64String(sourceArray[0]);
                             licenseText = sourceArray[1];
                             keyHolder = new KeyHolder();
-                            SaveLicenseText(GetLicenseSource(), licenseText);
+                            ImportXml(GetKeyHolder(), licenseText);
                             // If the stored licence text differs in length from one built for this
                             // machine, it is replaced by a freshly built one.
-                            if (GetLength(licenseText) != GetLength(BuildLicenseText(GetLicenseSource(), false)))
+                            if (GetLength(licenseText) != GetLength(ExportXml(GetKeyHolder(), false)))
                             {
-                                licenseText = BuildLicenseText(GetLicenseSource(), true);
+                                licenseText = (string)ExportXml(GetKeyHolder(), true);
                             }
                         }
                     }

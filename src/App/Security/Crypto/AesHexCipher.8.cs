@@ -56,7 +56,7 @@ namespace App.Security.Crypto
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void InvokeAddValue(object writer, object value)
             {
-                ((AesHexCipher.IniWriter)writer).AddValue((string)value);
+                ((AesHexCipher.IniWriter)writer).WriteComment((string)value);
             }
 
             /// <summary>

@@ -88,7 +88,7 @@ return text;
 {
 string text = "";
 // This is called before any value is read, as in ComposeByteSegmentText. Keep it first.
-FofmNccGg4w8HkmDEg0(true);
+SetUseMachineKeyStore(true);
 if(useAlternate)
 {
 // Indices up to 15 are read from the result, so it must hold at least 16 bytes, or the read throws
@@ -162,7 +162,7 @@ return text;
 [MethodImpl(MethodImplOptions.NoInlining)]internal static string ComposeByteSegmentText(bool useAlternate,bool useFooter,bool useTitle,bool usePath)
 {
 string text = "";
-FofmNccGg4w8HkmDEg0(true);
+SetUseMachineKeyStore(true);
 if(useAlternate)
 {
 byte[] alternateBytes = (byte[])(GetValueByKey(GetEncodedBytes(GetUnicodeEncoding(),GetAlternateValue())));

@@ -89,7 +89,7 @@ namespace App.Security.Crypto
                 }
                 // StatusText is always reset to empty and is never read from the document. Any
                 // earlier value is lost on every load.
-                this.StatusText = "";
+                this.TitleText = "";
                 try
                 {
                     if (entry[StringResources.StringLookup.Get(8114)] != null)
@@ -126,16 +126,16 @@ namespace App.Security.Crypto
                 {
                     if (entry[StringResources.StringLookup.Get(8154)] != null)
                     {
-                        this.SubtitleText = entry[StringResources.StringLookup.Get(8154)];
+                        this.DescriptionText = entry[StringResources.StringLookup.Get(8154)];
                     }
                     else
                     {
-                        this.SubtitleText = "";
+                        this.DescriptionText = "";
                     }
                 }
                 catch
                 {
-                    this.SubtitleText = "";
+                    this.DescriptionText = "";
                 }
                 // This check has no try/catch around it. A value that is present but not a boolean
                 // throws out of the method, unlike the guarded fields around it.
@@ -414,16 +414,16 @@ namespace App.Security.Crypto
                 {
                     if (entry[StringResources.StringLookup.Get(9180)] != null)
                     {
-                        this.IsSorted = Convert.ToBoolean(entry[StringResources.StringLookup.Get(9180)]);
+                        this.IsSortable = Convert.ToBoolean(entry[StringResources.StringLookup.Get(9180)]);
                     }
                     else
                     {
-                        this.IsSorted = false;
+                        this.IsSortable = false;
                     }
                 }
                 catch
                 {
-                    this.IsSorted = false;
+                    this.IsSortable = false;
                 }
                 try
                 {
@@ -681,15 +681,15 @@ namespace App.Security.Crypto
                 }
                 try
                 {
-                    this.LabelText = entry[StringResources.StringLookup.Get(10612)];
-                    if (this.LabelText == null)
+                    this.GroupText = entry[StringResources.StringLookup.Get(10612)];
+                    if (this.GroupText == null)
                     {
-                        this.LabelText = "";
+                        this.GroupText = "";
                     }
                 }
                 catch
                 {
-                    this.LabelText = "";
+                    this.GroupText = "";
                 }
                 // Unguarded. A malformed value aborts the load after the key and attribute steps,
                 // which come next, have not yet run.
@@ -702,7 +702,7 @@ namespace App.Security.Crypto
                     this.IsSubscribed = Convert.ToBoolean(entry[StringResources.StringLookup.Get(10746)]);
                 }
                 // The key text is passed to ImportKey as read, with no null check in this method.
-                ImportKey(this.CryptoProvider, entry[StringResources.StringLookup.Get(10786)]);
+                TraceMessage(this.CryptoProvider, entry[StringResources.StringLookup.Get(10786)]);
                 this.NameText = entry[StringResources.StringLookup.Get(10808)];
                 // The direct cast means a non-string value throws here. A null value throws on
                 // Split in the next step.
@@ -719,9 +719,9 @@ namespace App.Security.Crypto
                     // The same two substitutions are applied to both the name and the value of
                     // each pair. They run in order, so the second replacement also sees any text
                     // produced by the first.
-                    AddAttribute(this.Attributes, parts[i * 2].Replace(StringResources.StringLookup.Get(10878), StringResources.StringLookup.Get(264)).Replace(StringResources.StringLookup.Get(10894), StringResources.StringLookup.Get(4622)), parts[i * 2 + 1].Replace(StringResources.StringLookup.Get(10878), StringResources.StringLookup.Get(264)).Replace(StringResources.StringLookup.Get(10894), StringResources.StringLookup.Get(4622)));
+                    AddEntry(this.Attributes, parts[i * 2].Replace(StringResources.StringLookup.Get(10878), StringResources.StringLookup.Get(264)).Replace(StringResources.StringLookup.Get(10894), StringResources.StringLookup.Get(4622)), parts[i * 2 + 1].Replace(StringResources.StringLookup.Get(10878), StringResources.StringLookup.Get(264)).Replace(StringResources.StringLookup.Get(10894), StringResources.StringLookup.Get(4622)));
                 }
-                this.IsEnabled = Convert.ToBoolean(entry[StringResources.StringLookup.Get(10980)]);
+                this.IsVirtual = Convert.ToBoolean(entry[StringResources.StringLookup.Get(10980)]);
                 // Switches to the second section. From here on, every key is looked up in that
                 // section, not the first.
                 entry = (AesHexCipher.HardwareEntry)document[StringResources.StringLookup.Get(11044)];
@@ -825,16 +825,16 @@ namespace App.Security.Crypto
                 {
                     if (entry[StringResources.StringLookup.Get(11538)] != null)
                     {
-                        this.IsScrollable = Convert.ToBoolean(entry[StringResources.StringLookup.Get(11538)]);
+                        this.IsShaded = Convert.ToBoolean(entry[StringResources.StringLookup.Get(11538)]);
                     }
                     else
                     {
-                        this.IsScrollable = true;
+                        this.IsShaded = true;
                     }
                 }
                 catch
                 {
-                    this.IsScrollable = true;
+                    this.IsShaded = true;
                 }
                 // Unguarded. A malformed value throws, and a missing key gives true.
                 if (entry[StringResources.StringLookup.Get(11174)] != null)
@@ -1236,7 +1236,7 @@ namespace App.Security.Crypto
                     // An empty string or a missing key leaves ThemeName unchanged.
                     if (entry[StringResources.StringLookup.Get(13660)].ToString().Length > 0)
                     {
-                        this.ThemeName = entry[StringResources.StringLookup.Get(13660)];
+                        this.FormatText = entry[StringResources.StringLookup.Get(13660)];
                     }
                 }
                 catch
@@ -1244,8 +1244,8 @@ namespace App.Security.Crypto
                 }
                 // ConvertColor receives the raw value for each colour. How it handles a null or
                 // malformed value is decided inside ConvertColor, not here.
-                this.ForeColor = ConvertColor(entry[StringResources.StringLookup.Get(13724)]);
-                this.BackColor = ConvertColor(entry[StringResources.StringLookup.Get(13784)]);
+                this.ForeColor = ToColor(entry[StringResources.StringLookup.Get(13724)]);
+                this.BackColor = ToColor(entry[StringResources.StringLookup.Get(13784)]);
             }
 		}
 	}

@@ -97,7 +97,7 @@ namespace App.Security.Crypto
             // Every cached string starts empty and every flag starts false. This is the starting
             // state the lookup methods begin from.
             cachedDeviceId = "";
-            jEXdlPritr = "";
+            cachedValue12 = "";
             cachedValue5 = "";
             cachedAlternateDeviceId = "";
             cachedValue7 = "";
@@ -120,7 +120,7 @@ namespace App.Security.Crypto
             cachedFlag5 = false;
             cachedFlag10 = false;
             cachedFlag9 = false;
-            MF5deksTWV = false;
+            cachedFlag13 = false;
             cachedFlag6 = false;
             cachedFlag14 = false;
             cachedFlag8 = false;
@@ -260,7 +260,7 @@ namespace App.Security.Crypto
         }
         internal static void InvokeMethod(object e, object o, object u, object v)
         {
-            ((AesHexCipher.HardwareEntry)e).seFWD8eLjJ((string)o, (string)u, (string)v);
+            ((AesHexCipher.HardwareEntry)e).SetKeyParts((string)o, (string)u, (string)v);
         }
         internal static object ExecuteQuery(object e)
         {
@@ -268,7 +268,7 @@ namespace App.Security.Crypto
         }
         internal static void ProcessItem(object e, object o)
         {
-            ((AesHexCipher.IItemProcessor)e).xO9WhaMqMn((AesHexCipher.HardwareEntry)o);
+            ((AesHexCipher.IItemProcessor)e).Register((AesHexCipher.HardwareEntry)o);
         }
         internal static bool MoveNextObject(object e)
         {
@@ -318,11 +318,11 @@ namespace App.Security.Crypto
         }
         internal static object GetStatus()
         {
-            return hk7JBbqoBm();
+            return QueryFirstWmiValue();
         }
         internal static object GetSettings()
         {
-            return JqRJ1CkYcj();
+            return LoadCachedWmiValue();
         }
         internal static object GetOptions()
         {
@@ -334,11 +334,11 @@ namespace App.Security.Crypto
         }
         internal static object GetFooter()
         {
-            return APtJ48BpEh();
+            return ComposeCachedText();
         }
         internal static object GetTitle()
         {
-            return e5eJ25u6uJ();
+            return JoinCachedParts();
         }
         internal static object GetLabel()
         {
@@ -448,7 +448,7 @@ namespace App.Security.Crypto
         }
         internal static object GetConfiguration()
         {
-            return AesHexCipher.ConfigurationSource.AUQG6gavfV();
+            return AesHexCipher.ConfigurationSource.GetAdapterAddress();
         }
         #endregion
     }

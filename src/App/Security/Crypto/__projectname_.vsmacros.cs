@@ -59,7 +59,7 @@ namespace App.Security.Crypto
                                     // parts[1] throw, and the outer catch then replaces the key
                                     // with random bytes.
                                     string[] parts = (string[])Split(text, new char[] { '|' });
-                                    randomKey = FromBase64(parts[0]);
+                                    randomKey = (byte[])FromBase64(parts[0]);
                                     licenseText = parts[1];
                                     keyHolder = new AesHexCipher.KeyHolder();
                                     ImportXml(GetKeyHolder(), licenseText);
@@ -68,7 +68,7 @@ namespace App.Security.Crypto
                                     // rewritten as a full export. Changing this test changes which
                                     // form is kept in licenseText.
                                     if (StringLength(licenseText) != StringLength(ExportXml(GetKeyHolder(), false)))
-                                        licenseText = ExportXml(GetKeyHolder(), true);
+                                        licenseText = (string)ExportXml(GetKeyHolder(), true);
                                 }
                             }
                         }
@@ -449,9 +449,9 @@ namespace App.Security.Crypto
             {
                 byte[] bytes;
                 uint number;
-                bytes = (byte[])IntToBytes(value);
-                number = ReadUInt32((byte[])bytes, 0);
-                ConsumeUInt32(number);
+                bytes = (byte[])System.BitConverter.GetBytes(value);
+                number = System.BitConverter.ToUInt32((byte[])bytes, 0);
+                Initialize(number);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -459,14 +459,14 @@ namespace App.Security.Crypto
             {
                 // Only the low 32 bits are used. For example, 0x1_0000_0005 gives 5.
                 uint number = (uint)(value & 0xFFFFFFFF);
-                ConsumeUInt32(number);
+                Initialize(number);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             public static void ApplyDefault()
             {
                 // Passes the same value the static constructor uses as the default polynomial.
-                ConsumeUInt32(3988292384u);
+                Initialize(3988292384u);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -491,13 +491,13 @@ namespace App.Security.Crypto
                     crc = (crc >> 8) ^ ((uint[])table)[((byte[])data)[index] ^ crc & 0xFF];
                 }
                 result = crc ^ 4294967295u;
-                return (byte[])UIntToBytes(result);
+                return (byte[])System.BitConverter.GetBytes(result);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             public static byte[] ComputeAscii(object text)
             {
-                return (byte[])EncodeWith(text, GetAsciiEncoding());
+                return Compute(System.Text.Encoding.ASCII.GetBytes((string)text));
             }
         }
     }
