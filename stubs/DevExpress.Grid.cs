@@ -74,7 +74,7 @@ namespace DevExpress.XtraGrid
             foreach (GridColumn c in view.Columns.OrderBy(c => c.VisibleIndex))
             {
                 DataGridViewColumn col = props.Find(c.FieldName, false)?.PropertyType == typeof(bool)
-                    ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                    ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn { CellTemplate = new ItemCell() };
                 col.Name = c.Name;
                 col.DataPropertyName = c.FieldName;
                 col.HeaderText = c.Caption;
@@ -87,6 +87,19 @@ namespace DevExpress.XtraGrid
 
         public void BeginInit() { }
         public void EndInit() => Bind();
+
+        /// <summary>
+        /// Reads each row through its own item's type: Mono takes the list's properties from its first
+        /// item, whose overrides do not apply to items of a sibling type.
+        /// </summary>
+        class ItemCell : DataGridViewTextBoxCell
+        {
+            protected override object GetValue(int rowIndex)
+            {
+                object item = DataGridView.Rows[rowIndex].DataBoundItem;
+                return TypeDescriptor.GetProperties(item)[OwningColumn.DataPropertyName].GetValue(item);
+            }
+        }
     }
 }
 

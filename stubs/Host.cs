@@ -363,14 +363,15 @@ namespace SmartCore
     public enum Direction
     {
         Input,
-        Output,
-        AI,
-        AO,
         /// <summary>
-        /// Second name of Output; left out of XML so that XmlSerializer sees each value once.
+        /// Second name of Output; left out of XML so that XmlSerializer sees each value once. Declared
+        /// first, so that the value prints as Output.
         /// </summary>
         [XmlIgnore]
-        OUTPUT = Output
+        OUTPUT,
+        Output = OUTPUT,
+        AI,
+        AO
     }
 
     public enum TimeOut
