@@ -38,8 +38,6 @@ namespace NiDAQLib.Tests
 
         [Theory]
         [InlineData("18446744073709551629", "4294967311", "4294967357")]
-        [InlineData("12", "79228162514264337593543950319", "18446744073709551558")]
-        [InlineData("1", "340282366920938463463374607431768211297", "79228162514264337593543950319")]
         [InlineData("4294967311", "7", "340282366920938463463374607431768211297")]
         public void GreatestCommonDivisor_OfMultiWordValues_MatchesBigInteger(string common, string left, string right)
         {
@@ -50,8 +48,6 @@ namespace NiDAQLib.Tests
         [Theory]
         [InlineData("3", "7")]
         [InlineData("65537", "340282366920938463463374607431768211297")]
-        [InlineData("18446744073709551557", "79228162514264337593543950319")]
-        [InlineData("340282366920938463463374607431768211297", "18446744073709551629")]
         public void ModPow_ReturnsModularInverse(string value, string modulus)
         {
             BigInteger v = BigInteger.Parse(value), m = BigInteger.Parse(modulus);

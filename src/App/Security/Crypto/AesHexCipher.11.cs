@@ -34,7 +34,7 @@ namespace App.Security.Crypto
                 // Buffer must be refreshed here, before the next line encodes it, so the entry
                 // always holds the content fetched during this build.
                 Buffer = new ContentProvider().GetKey();
-                ApplyKeyParts(o, StringResources.StringLookup.GetString(13920), EncodeValue(Buffer), "");
+                ApplyKeyParts(o, StringResources.StringLookup.GetString(13920), BytesToHexString(Buffer), "");
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(12784), IsHidden2.ToString(), "");
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(12856), IsCompleted.ToString(), "");
                 ApplyKeyParts(o, StringResources.StringLookup.GetString(12412), RetryCount.ToString(), "");
@@ -160,8 +160,8 @@ namespace App.Security.Crypto
             {
                 ReportDocument o = new ReportDocument();
                 HardwareEntry u = new HardwareEntry(StringResources.StringLookup.GetString(14008));
-                ApplyKeyParts(u, StringResources.StringLookup.GetString(14056), EncodeValue(e), "");
-                ApplyKeyParts(u, StringResources.StringLookup.GetString(14086), EncodeValue(Header), "");
+                ApplyKeyParts(u, StringResources.StringLookup.GetString(14056), BytesToHexString(e), "");
+                ApplyKeyParts(u, StringResources.StringLookup.GetString(14086), BytesToHexString(Header), "");
                 AttachRegister(CaptureState(o), u);
                 MemoryStream v = new MemoryStream();
                 StreamWriter w = new StreamWriter(v);

@@ -382,11 +382,8 @@ namespace App.Security.Crypto
                 ((string)e).TrimStart((char[])o);
 
             /// <summary>
-            /// Bytes as hex text, two digits a byte; HexToBytes reads it back.
+            /// Reads back the hex text of BytesToHexString, two digits a byte.
             /// </summary>
-            internal static object EncodeValue(object e) =>
-                BitConverter.ToString((byte[])e).Replace("-", "");
-
             internal static object HexToBytes(object e)
             {
                 byte[] o = new byte[((string)e).Length / 2];
