@@ -103,7 +103,7 @@ namespace NationalInstruments.DAQmx
     public enum CIFrequencyUnits { Hertz }
     public enum TaskAction { Verify }
     public enum SampleClockActiveEdge { Rising }
-    public enum SampleQuantityMode { ContinuousSamples }
+    public enum SampleQuantityMode { FiniteSamples, ContinuousSamples }
 
     public class DaqException : Exception
     {
@@ -150,9 +150,6 @@ namespace NationalInstruments.DAQmx
     {
         readonly string name;
         internal readonly List<(string Name, PhysicalChannelTypes Kind, int Count)> channels = new List<(string, PhysicalChannelTypes, int)>();
-        internal double rate;
-        long written;
-        DateTime started;
         bool disposed;
 
         public Task() : this("") { }
@@ -166,7 +163,7 @@ namespace NationalInstruments.DAQmx
             DOChannels = new ChannelCollection(this, PhysicalChannelTypes.DOLine);
             CIChannels = new ChannelCollection(this, PhysicalChannelTypes.CI);
             COChannels = new ChannelCollection(this, PhysicalChannelTypes.CO);
-            Timing = new Timing(this);
+            Timing = new Timing();
             Stream = new DaqStream(this);
         }
 
@@ -191,12 +188,11 @@ namespace NationalInstruments.DAQmx
 
         public void Start()
         {
-            lock (Simulation.Lock) { Check(); started = DateTime.Now; }
+            lock (Simulation.Lock) Check();
         }
 
         public void Stop()
         {
-            lock (Simulation.Lock) written = 0;
         }
 
         public void Dispose()
@@ -204,13 +200,13 @@ namespace NationalInstruments.DAQmx
             lock (Simulation.Lock) disposed = true;
         }
 
-        /// <summary>Returns once the samples written would have played at the sample clock's rate since Start.</summary>
+        /// <summary>A finite task is done at once; a continuous one never is, so the wait times out and throws.</summary>
         public void WaitUntilDone(int timeout)
         {
-            double left;
-            lock (Simulation.Lock) { Check(); left = rate > 0 ? written * 1000 / rate - (DateTime.Now - started).TotalMilliseconds : 0; }
-            Thread.Sleep((int)Math.Max(0, Math.Min(left, timeout)));
-            if (left > timeout) throw new DaqException("Task " + name + ": WaitUntilDone timed out after " + timeout + " ms.");
+            lock (Simulation.Lock) Check();
+            if (Timing.SampleQuantityMode != SampleQuantityMode.ContinuousSamples) return;
+            Thread.Sleep(timeout);
+            throw new DaqException("Task " + name + ": WaitUntilDone timed out after " + timeout + " ms.");
         }
 
         void Check()
@@ -224,13 +220,12 @@ namespace NationalInstruments.DAQmx
             lock (Simulation.Lock) { Check(); return channels.SelectMany(c => Simulation.Get(c.Name, c.Count)).ToArray(); }
         }
 
-        internal void Write(string[] values, int samples)
+        internal void Write(string[] values)
         {
             lock (Simulation.Lock)
             {
                 Check();
                 for (int i = 0; i < channels.Count; i++) Simulation.Values[channels[i].Name] = values[i];
-                written += samples;
                 string output = Environment.GetEnvironmentVariable("NIDAQMX_OUTPUT");
                 if (!string.IsNullOrEmpty(output))
                     File.AppendAllText(output, string.Join(" ", channels.Select((c, i) => c.Name + "=" + values[i])) + Environment.NewLine);
@@ -267,21 +262,16 @@ namespace NationalInstruments.DAQmx
 
     public class Timing
     {
-        readonly Task task;
-
-        internal Timing(Task task)
-        {
-            this.task = task;
-        }
+        public SampleQuantityMode SampleQuantityMode { get; private set; }
 
         public void ConfigureSampleClock(string source, double rate, SampleClockActiveEdge edge, SampleQuantityMode mode)
         {
-            task.rate = rate;
+            SampleQuantityMode = mode;
         }
 
         public void ConfigureImplicit(SampleQuantityMode mode, long samples)
         {
-            task.rate = 0;
+            SampleQuantityMode = mode;
         }
     }
 
@@ -338,7 +328,7 @@ namespace NationalInstruments.DAQmx
 
         public void WriteSingleSample(bool autoStart, double[] data)
         {
-            task.Write(data.Select(v => v.ToString(CultureInfo.InvariantCulture)).ToArray(), 1);
+            task.Write(data.Select(v => v.ToString(CultureInfo.InvariantCulture)).ToArray());
         }
     }
 
@@ -349,14 +339,14 @@ namespace NationalInstruments.DAQmx
 
         public void WriteSingleSampleMultiLine(bool autoStart, bool[,] data)
         {
-            task.Write(Enumerable.Range(0, data.GetLength(0)).Select(i => data[i, 0].ToString()).ToArray(), 1);
+            task.Write(Enumerable.Range(0, data.GetLength(0)).Select(i => data[i, 0].ToString()).ToArray());
         }
 
         /// <summary>Each row is one line's samples; the line's value becomes the count of its non-zero samples.</summary>
         public void WriteMultiSamplePort(bool autoStart, int[,] data)
         {
             int n = data.GetLength(1);
-            task.Write(Enumerable.Range(0, data.GetLength(0)).Select(i => Enumerable.Range(0, n).Count(j => data[i, j] != 0).ToString()).ToArray(), n);
+            task.Write(Enumerable.Range(0, data.GetLength(0)).Select(i => Enumerable.Range(0, n).Count(j => data[i, j] != 0).ToString()).ToArray());
         }
     }
 

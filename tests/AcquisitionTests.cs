@@ -94,8 +94,11 @@ namespace NiDAQLib.Tests
             info.Engine.Start();
             try
             {
-                WaitFor(() => File.Exists(output) && File.ReadAllLines(output).Length >= 2);
+                // Past the third cycle, which first times the PWM block and does not wait on
+                // the continuous task.
+                WaitFor(() => File.Exists(output) && File.ReadAllLines(output).Length >= 5);
                 Assert.Equal(TaskStatus.Running, info.Engine.Status);
+                Assert.InRange(info.Engine.ElapsedMilliseconds, 1, 10000);
             }
             finally
             {
@@ -103,9 +106,36 @@ namespace NiDAQLib.Tests
             }
 
             string[] writes = File.ReadAllLines(output);
-            // Preloaded silence, then one second computed from each line's value.
+            // Preloaded silence, then one second computed from each line's value, written again
+            // while no line is dirty.
             Assert.Equal("Dev1/port0/line0=0 Dev1/port0/line1=0 Dev1/port0/line2=0", writes[0]);
-            Assert.Equal("Dev1/port0/line0=100000 Dev1/port0/line1=0 Dev1/port0/line2=100000", writes[1]);
+            Assert.Equal(new[] { "Dev1/port0/line0=100000 Dev1/port0/line1=0 Dev1/port0/line2=100000" }, writes.Skip(1).Distinct());
+        }
+
+        [Fact]
+        public void OutputsKeepTheirValuesOnLaterCycles()
+        {
+            string output = Bench.Simulate("device Dev1 SimDAQ ao -5 5\nDev1/ao0\nDev1/port0/line0\nDev1/port0/line1\n");
+            NIDAQInfo info = Bench.Validated(
+                new AODAQChannel { Name = "Dev1/ao0", Selected = true },
+                new IODAQChannel { Name = "Dev1/port0/line0", Direction = Direction.Output, Selected = true },
+                new IODAQChannel { Name = "Dev1/port0/line1", Direction = Direction.Output, Selected = true });
+            info.Config.Channels[0].Value = "2.5";
+            info.Config.Channels[1].Value = "True";
+            info.Config.Channels[2].Value = "False";
+
+            info.Engine.Start();
+            try
+            {
+                WaitFor(() => File.Exists(output) && File.ReadAllLines(output).Length >= 6);
+            }
+            finally
+            {
+                info.Engine.Stop();
+            }
+
+            // Set once, each output is written with its own value on every cycle.
+            Assert.Equal(new[] { "Dev1/port0/line0=True Dev1/port0/line1=False", "Dev1/ao0=2.5" }, File.ReadAllLines(output).Distinct());
         }
 
         [Fact]

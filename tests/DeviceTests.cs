@@ -41,9 +41,10 @@ namespace NiDAQLib.Tests
             Assert.NotNull(info.Engine);
             DAQChannel ai0 = info.Config.Channels.Single(channel => channel.Name == "Dev1/ai0");
             Assert.Equal("SimDAQSEPARATORDev1", ai0.Board);
-            // A device with output ranges gives them to every channel left at 0.
-            Assert.Equal(-5, ai0.MinValue);
-            Assert.Equal(5, ai0.MaxValue);
+            // Limits left at 0 take the device's input ranges on an input, its output ranges else.
+            Assert.Equal(new[] { -10.0, 10 }, new[] { ai0.MinValue, ai0.MaxValue });
+            DAQChannel ao0 = info.Config.Channels.Single(channel => channel.Name == "Dev1/ao0");
+            Assert.Equal(new[] { -5.0, 5 }, new[] { ao0.MinValue, ao0.MaxValue });
         }
 
         [Fact]
@@ -55,7 +56,7 @@ namespace NiDAQLib.Tests
             DAQChannel channel = info.Config.Channels.Single();
             Assert.True(channel.Selected);
             Assert.Equal(-1, channel.MinValue);
-            Assert.Equal(5, channel.MaxValue);
+            Assert.Equal(10, channel.MaxValue);
             Assert.Equal("SimDAQSEPARATORDev1", channel.Board);
         }
 
@@ -116,7 +117,7 @@ namespace NiDAQLib.Tests
                 Assert.Same(info.Config, editor.Config);
                 Assert.Equal(info.FullName, editor.FileName);
                 TreeView tree = view.Controls.OfType<TreeView>().Single();
-                Assert.Equal("NIDAQ Config", tree.Nodes[0].Text);
+                Assert.Equal("NIDAQ Config", tree.Nodes.Cast<TreeNode>().Single().Text);
             }
         }
 

@@ -1,4 +1,5 @@
 using NationalInstruments.DAQmx;
+using SmartCore;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -36,7 +37,7 @@ namespace NiDAQLib
                 // Board is built as product type, "SEPARATOR", then device name, so a device
                 // "Dev1" of type "X" gives "XSEPARATORDev1".
                 channel.Board = devices[channel.Device].ProductType + "SEPARATOR" + channel.Device;
-                Boolean ao = (devices[channel.Device].AOVoltageRanges.Length != 0);
+                Boolean ao = channel.Direction != Direction.AI && (devices[channel.Device].AOVoltageRanges.Length != 0);
                 if (ao)
                 {
                     // Zero is treated as unset, so a limit deliberately saved as 0 V is
@@ -45,8 +46,7 @@ namespace NiDAQLib
                         channel.MinValue = devices[channel.Device].AOVoltageRanges[0];
                     if (channel.MaxValue == 0)
                         channel.MaxValue = devices[channel.Device].AOVoltageRanges[1];
-                    // A device with output ranges never falls through to the input ranges, even
-                    // for an input channel.
+                    // Only input channels go on to the input ranges below.
                     continue;
                 }
 

@@ -173,8 +173,8 @@ namespace NiDAQLib
                                 if (frDqCh.MeasurementType == CIMeasurementType.DutyCycle)
                                 {
                                     // Duty-cycle channels produce two values per sample, and run's
-                                    // duty-cycle branch relies on that by reading values[0] and
-                                    // values[1].
+                                    // duty-cycle branch relies on that by reading values[v] and
+                                    // values[v + 1].
                                     niBoard.citask.CIChannels.CreateDutyCycleChannel(frDqCh.Name, "", 0.02, 1, CIDutyCycleStartingEdge.Rising, "");
                                 }
                                 else if (frDqCh.MeasurementType == CIMeasurementType.Frequency)
@@ -183,10 +183,10 @@ namespace NiDAQLib
                                 }
                                 else
                                 {
-                                    // A counter input with any other measurement type is still in
-                                    // cichannels but has no task channel, so run's length checks
-                                    // will skip the board's counter values.
+                                    // A counter input with any other measurement type gets no task
+                                    // channel, so it leaves cichannels as well.
                                     SmartFrameWork.Console.WriteLine("Unknown error:", "");
+                                    niBoard.cichannels.Remove(frDqCh);
                                 }
                                 break;
                             }
@@ -243,6 +243,8 @@ namespace NiDAQLib
                         }
 
                         niBoad.pwmdowriter.WriteMultiSamplePort(false, olddata);
+                        // Run changes only the rows of dirty channels in these samples.
+                        niBoad.pwmdodata = olddata;
                         niBoad.PwmDigitalOutputTask.Start();
                     }
 

@@ -23,7 +23,7 @@ namespace NiDAQLib
         {
             ulong upSpan = 0;
 
-            DateTime lastTimeStamp = new DateTime();
+            DateTime lastTimeStamp = DateTime.Now;
             DateTime prevTimeStamp = new DateTime();
             TimeSpan diffTimeSpan = new TimeSpan();
 
@@ -82,9 +82,8 @@ namespace NiDAQLib
                             // even when nothing is read.
                             if ((upSpan++) > 1)
                             {
-                                // prevTimeStamp is the default DateTime, so diffTimeSpan is the
-                                // time since that base date, not the time between two cycles.
-                                prevTimeStamp = new DateTime();
+                                // diffTimeSpan is the time since the previous measurement.
+                                prevTimeStamp = lastTimeStamp;
                                 lastTimeStamp = DateTime.Now;
                                 diffTimeSpan = lastTimeStamp - prevTimeStamp;
 
@@ -146,19 +145,20 @@ namespace NiDAQLib
                         {
                             if ((upSpan++) > 1)
                             {
-                                prevTimeStamp = new DateTime();
+                                prevTimeStamp = lastTimeStamp;
                                 lastTimeStamp = DateTime.Now;
                                 diffTimeSpan = lastTimeStamp - prevTimeStamp;
-                                // Waits up to the WaitCycle10s timeout on the continuous PWM task.
-                                // A timeout throws, which ends run through the catch.
-                                niBoad.PwmDigitalOutputTask.WaitUntilDone((int)SmartCore.TimeOut.WaitCycle10s);
+                                // A continuous PWM task is never done, so only a finite one is
+                                // waited for; the next write waits for room in the buffer.
+                                if (niBoad.PwmDigitalOutputTask.Timing.SampleQuantityMode != SampleQuantityMode.ContinuousSamples)
+                                    niBoad.PwmDigitalOutputTask.WaitUntilDone((int)SmartCore.TimeOut.WaitCycle10s);
                             }
                         }
 
                         if (niBoad.dotask != null && niBoad.dochannels.Count > 0 && niBoad.dochannels[0].Direction == Direction.OUTPUT)
                         {
-                            // Lines that are not dirty stay false in this sample, so every write
-                            // sets all untouched static output lines low.
+                            // Every line with a value is written with it, so untouched static
+                            // output lines keep their level.
                             bool[,] olddata = new bool[niBoad.dochannels.Count, 1];
 
                             for (int i = 0; i < niBoad.dochannels.Count; i++)
@@ -166,14 +166,13 @@ namespace NiDAQLib
                                 if (niBoad.dochannels[i] == null)
                                     continue;
 
-                                if (niBoad.dochannels[i].Value == null || niBoad.dochannels[i].Dirty == false)
+                                if (niBoad.dochannels[i].Value == null)
                                     continue;
 
                                 int p = (int)(niBoad.dochannels[i].Line);
-                                // A line value of 32 or more writes low and anything smaller
-                                // writes high; Value only decides whether the line is written at
-                                // all.
-                                olddata[i, 0] = p >= 32 ? false : true;
+                                // A line value of 32 or more writes low; a smaller one writes
+                                // the channel's value.
+                                olddata[i, 0] = p >= 32 ? false : Convert.ToBoolean(niBoad.dochannels[i].Value);
 
                                 niBoad.dochannels[i].Dirty = false;
                             }
@@ -183,8 +182,8 @@ namespace NiDAQLib
 
                         if (niBoad.aotask != null && niBoad.aochannels.Count > 0)
                         {
-                            // Channels that are not dirty are written as 0.0, so every cycle
-                            // resets untouched analog outputs to zero.
+                            // Every channel with a value is written with it, so untouched analog
+                            // outputs keep their level.
                             double[] values = new double[niBoad.aochannels.Count];
 
                             for (int i = 0; i < niBoad.aochannels.Count; i++)
@@ -192,7 +191,7 @@ namespace NiDAQLib
                                 if (niBoad.aochannels[i] == null)
                                     continue;
 
-                                if (niBoad.aochannels[i].Value == null || niBoad.aochannels[i].Dirty == false)
+                                if (niBoad.aochannels[i].Value == null)
                                     continue;
 
                                 values[i] = Convert.ToDouble(niBoad.aochannels[i].Value);
@@ -207,10 +206,10 @@ namespace NiDAQLib
 
                             if (niBoad.pwmdochannels.Count > 0)
                             {
-                                // Builds one second of samples, 100000 at the 100000 Hz clock.
-                                // Rows that are not dirty stay all zero, which drives those lines
-                                // low for that second.
-                                int[,] olddata = new int[niBoad.pwmdochannels.Count, 100000];
+                                // One second of samples, 100000 at the 100000 Hz clock. Rows that
+                                // are not dirty keep the samples last written, so their lines go
+                                // on as before.
+                                int[,] olddata = niBoad.pwmdodata;
 
                                 for (int i = 0; i < niBoad.pwmdochannels.Count; i++)
                                 {
@@ -221,6 +220,7 @@ namespace NiDAQLib
                                         continue;
 
                                     pwmlen = 0;
+                                    Array.Clear(olddata, i * 100000, 100000);
 
                                     if (niBoad.pwmdochannels[i].Value == null)
                                     {

@@ -77,11 +77,13 @@ namespace NiDAQLib
                     }
                     else
                     {
+                        // The tree was added when the editor was opened.
                         editor.Activate();
+                        return;
                     }
 
-                    // The tree is added each time Open runs, whether the editor was new or
-                    // reactivated; with no data view open, only the editor is shown.
+                    // The tree is added with a new editor; with no data view open, only the
+                    // editor is shown.
                     DataElementView open_view = context.Window.GetView(DataElementView.NAME) as DataElementView;
                     if (open_view != null)
                     {

@@ -272,9 +272,9 @@ namespace NiDAQLib
 			AONode.Text = "Analog Output";
 			foreach(string s in aoChannels)
 			{
-				// The direction suffix becomes part of the node text. The drag path is built from
-				// that text, so the suffix carries into it: "Dev1/ao0" shows as "Dev1/ao0 (out)"
-				// and drags as "/Dev1/ao0 (out)".
+				// The direction suffix becomes part of the node text. The drag takes the path
+				// without it and the direction from it: "Dev1/ao0" shows as "Dev1/ao0 (out)"
+				// and drags as "/Dev1/ao0", an output.
 				AONode.Nodes.Add(string.Concat(s, " (out)"));
 			}
 
@@ -344,19 +344,19 @@ namespace NiDAQLib
 
 		private void treeView_ItemDrag(object sender, ItemDragEventArgs e)
 		{
-			// Drags are started only for tree nodes; any other item is ignored. Group nodes are
-			// tree nodes too, so they start a drag as well.
-			bool nodeIsHere = e.Item is TreeNode;
+			// Drags are started only for channel nodes; any other item, and a group node, which
+			// has no parent, is ignored.
+			bool nodeIsHere = e.Item is TreeNode && ((TreeNode)e.Item).Parent != null;
 			TreeNode nodo;
 			if(nodeIsHere)
 				nodo=e.Item as TreeNode;
 			else 
 				return;
 
-			// The leading slash goes in front of the node text, e.g. "Dev1/ai0 (in)" becomes
-			// "/Dev1/ai0 (in)".
-			string strCh = string.Format("/{0}", nodo.Text);
-			DataElementIdentifier dataElementDrag = new DataElementIdentifier(strCh, Direction.Output);
+			// The leading slash goes in front of the channel, e.g. "Dev1/ai0 (in)" becomes
+			// "/Dev1/ai0", an input.
+			string strCh = string.Format("/{0}", nodo.Text.Split(' ')[0]);
+			DataElementIdentifier dataElementDrag = new DataElementIdentifier(strCh, nodo.Text.EndsWith("(in)") ? Direction.Input : Direction.Output);
 			// Copy is the only effect offered, so a drop target cannot treat the drag as a move.
 			DoDragDrop(dataElementDrag, DragDropEffects.Copy);
 		}

@@ -40,6 +40,10 @@ namespace NiDAQLib
         public List<CODAQChannel> cochannels;
         public List<CIDAQChannel> cichannels;
         public List<IODAQChannel> pwmdochannels;
+        /// <summary>
+        /// The PWM samples last written, one row of 100000 per PWM channel.
+        /// </summary>
+        public int[,] pwmdodata;
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
