@@ -189,9 +189,9 @@ namespace App.Security.Crypto
                 try
                 {
                     // Both sides are normalized, lowercased and given the same suffix before
-                    // comparing, so letter case does not affect the match. Two substrings are
-                    // removed from o only for this check.
-                    if (IndexOfText(ConcatStrings(ToLowerText(NormalizePath(ReplaceText(ReplaceText(o, StringResources.StringLookup.GetString(14124), ""), StringResources.StringLookup.GetString(14130), ""))), StringResources.StringLookup.GetString(14136)), ToLowerText(ConcatStrings(NormalizePath(e), StringResources.StringLookup.GetString(14136)))) >= 0)
+                    // comparing, so letter case does not affect the match; the base must stand at
+                    // the start. Two substrings are removed from o only for this check.
+                    if (IndexOfText(ConcatStrings(ToLowerText(NormalizePath(ReplaceText(ReplaceText(o, StringResources.StringLookup.GetString(14124), ""), StringResources.StringLookup.GetString(14130), ""))), StringResources.StringLookup.GetString(14136)), ToLowerText(ConcatStrings(NormalizePath(e), StringResources.StringLookup.GetString(14136)))) == 0)
                     {
                         // The slice is taken from the original o, at the length of the normalized
                         // base. Any leading backslashes left after the cut are then trimmed.

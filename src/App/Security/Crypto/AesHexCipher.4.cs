@@ -15,7 +15,8 @@ namespace App.Security.Crypto
 				try
 				{
 					string text = string.Empty;
-					ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3654)));
+					ManagementClass managementClass = new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3654));
+					ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(managementClass);
 					ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator)GetCollectionEnumerator(managementObjectCollection);
 					try
 					{
@@ -51,12 +52,14 @@ namespace App.Security.Crypto
 					}
 					finally
 					{
-						// This runs on break and on exceptions alike, so the enumerator is always
-						// disposed once it exists.
+						// This runs on break and on exceptions alike, so the enumerator, the
+						// collection and the class are always disposed once they exist.
 						if (enumerator != null)
 						{
 							DisposeObject(enumerator);
 						}
+						DisposeObject(managementObjectCollection);
+						DisposeObject(managementClass);
 					}
 					cachedValue8 = text;
 				}
@@ -85,7 +88,8 @@ namespace App.Security.Crypto
 					if (GetLength(text) == 0)
 					{
 						text = string.Empty;
-						ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3654)));
+						ManagementClass managementClass = new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3654));
+						ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(managementClass);
 						ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator)GetCollectionEnumerator(managementObjectCollection);
 						try
 						{
@@ -122,6 +126,8 @@ namespace App.Security.Crypto
 							{
 								DisposeObject(enumerator);
 							}
+							DisposeObject(managementObjectCollection);
+							DisposeObject(managementClass);
 						}
 					}
 					cachedValue9 = text;
@@ -213,7 +219,8 @@ namespace App.Security.Crypto
 			try
 			{
 				string text = string.Empty;
-				ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3022)));
+				ManagementClass managementClass = new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3022));
+				ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(managementClass);
 				ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator)GetCollectionEnumerator(managementObjectCollection);
 				try
 				{
@@ -251,6 +258,8 @@ namespace App.Security.Crypto
 					{
 						DisposeObject(enumerator);
 					}
+					DisposeObject(managementObjectCollection);
+					DisposeObject(managementClass);
 				}
 				if (AreEqual(text, string.Empty))
 				{
@@ -285,7 +294,8 @@ namespace App.Security.Crypto
 			try
 			{
 				string text = string.Empty;
-				ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3022)));
+				ManagementClass managementClass = new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3022));
+				ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(managementClass);
 				ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator)GetCollectionEnumerator(managementObjectCollection);
 				try
 				{
@@ -321,6 +331,8 @@ namespace App.Security.Crypto
 					{
 						DisposeObject(enumerator);
 					}
+					DisposeObject(managementObjectCollection);
+					DisposeObject(managementClass);
 				}
 				if (AreEqual(text, string.Empty))
 				{
@@ -353,7 +365,8 @@ namespace App.Security.Crypto
 			try
 			{
 				string text = string.Empty;
-				ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3022)));
+				ManagementClass managementClass = new ManagementClass(StringResources.StringLookup.iAGT7PZUW(3022));
+				ManagementObjectCollection managementObjectCollection = (ManagementObjectCollection)GetInstances2(managementClass);
 				ManagementObjectCollection.ManagementObjectEnumerator enumerator = (ManagementObjectCollection.ManagementObjectEnumerator)GetCollectionEnumerator(managementObjectCollection);
 				try
 				{
@@ -389,6 +402,8 @@ namespace App.Security.Crypto
 					{
 						DisposeObject(enumerator);
 					}
+					DisposeObject(managementObjectCollection);
+					DisposeObject(managementClass);
 				}
 				if (AreEqual(text, string.Empty))
 				{

@@ -187,8 +187,9 @@ namespace App.Security.Crypto
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Insert2(int index, object key, object value)
             {
-                // Index equal to Count appends. Larger values throw before either store changes.
-                if (index > Count)
+                // Index equal to Count appends. Negative or larger values throw before either
+                // store changes.
+                if (index < 0 || index > Count)
                 {
                     throw new ArgumentOutOfRangeException(StringResources.StringLookup.GetString(5578));
                 }
