@@ -75,13 +75,13 @@ namespace NiDAQLib
 
                 NiBoard niBoard;
 
-                foreach (DAQChannel ch in ((DAQConfig)TargetInfo.Config).Channels)
+                foreach (DAQChannel ch in TargetInfo.Config.Channels)
                 {
                     // Unselected channels get no board entry and no task channel, so run never
                     // reads or writes them.
-                    if (ch.Selected == false) continue;
+                    if (!ch.Selected) continue;
 
-                    if (DicNiBoards.ContainsKey(ch.Board) == true) niBoard = DicNiBoards[ch.Board];
+                    if (DicNiBoards.ContainsKey(ch.Board)) niBoard = DicNiBoards[ch.Board];
                     else
                     {
                         niBoard = new NiBoard(ch.Board);
@@ -94,7 +94,7 @@ namespace NiDAQLib
                     {
                         case AIDAQChannel aiCh:
                             {
-                                niBoard.aichannels.Add(ch as AIDAQChannel);
+                                niBoard.aichannels.Add(aiCh);
 
                                 if (aiCh.ChannelType == AIOChannelType.Voltage)
                                 {
@@ -108,7 +108,7 @@ namespace NiDAQLib
                             }
                         case AODAQChannel aoCh:
                             {
-                                niBoard.aochannels.Add(ch as AODAQChannel);
+                                niBoard.aochannels.Add(aoCh);
 
                                 if (aoCh.ChannelType == AIOChannelType.Voltage)
                                 {
@@ -130,11 +130,11 @@ namespace NiDAQLib
                                 int line = TargetInfo.PWM_Start;
                                 while (line < TargetInfo.PWM_End)
                                 {
-                                    string PWMDeviceLine = string.Format("{0}/line{1}", TargetInfo.PWM_Device_Line, line);
-                                    if (doCh.Name == PWMDeviceLine && doCh.Direction == Direction.OUTPUT)
+                                    string pwmDeviceLine = string.Format("{0}/line{1}", TargetInfo.PWM_Device_Line, line);
+                                    if (doCh.Name == pwmDeviceLine && doCh.Direction == Direction.OUTPUT)
                                     {
-                                        niBoard.pwmdochannels.Add(doCh as IODAQChannel);
-                                        niBoard.PwmDigitalOutputTask.DOChannels.CreateChannel(PWMDeviceLine, "", ChannelLineGrouping.OneChannelForEachLine);
+                                        niBoard.pwmdochannels.Add(doCh);
+                                        niBoard.PwmDigitalOutputTask.DOChannels.CreateChannel(pwmDeviceLine, "", ChannelLineGrouping.OneChannelForEachLine);
                                         isPwmChannel = true;
                                         break;
                                     }
@@ -143,50 +143,50 @@ namespace NiDAQLib
 
                                 // Stops a PWM line from also being added to the static digital
                                 // output task.
-                                if (isPwmChannel == true) break;
+                                if (isPwmChannel) break;
 
                                 if (doCh.Direction == Direction.OUTPUT)
                                 {
-                                    niBoard.dochannels.Add(doCh as IODAQChannel);
+                                    niBoard.dochannels.Add(doCh);
                                     niBoard.dotask.DOChannels.CreateChannel(doCh.Name, "", ChannelLineGrouping.OneChannelForAllLines);
                                 }
                                 else
                                 {
-                                    niBoard.dichannels.Add(doCh as IODAQChannel);
+                                    niBoard.dichannels.Add(doCh);
                                     niBoard.ditask.DIChannels.CreateChannel(doCh.Name, "", ChannelLineGrouping.OneChannelForAllLines);
                                 }
                                 break;
                             }
-                        case CODAQChannel pwmCh:
+                        case CODAQChannel coCh:
                             {
-                                niBoard.cochannels.Add(ch as CODAQChannel);
+                                niBoard.cochannels.Add(coCh);
                                 // Every counter output uses the same 1000 Hz, 0.5 duty-cycle pulse
                                 // with idle low and zero initial delay; the channel's own values
                                 // are not used here.
-                                niBoard.cotask.COChannels.CreatePulseChannelFrequency(pwmCh.Name, "", COPulseFrequencyUnits.Hertz, COPulseIdleState.Low, 0.0, 1000.0, 0.5);
+                                niBoard.cotask.COChannels.CreatePulseChannelFrequency(coCh.Name, "", COPulseFrequencyUnits.Hertz, COPulseIdleState.Low, 0.0, 1000.0, 0.5);
                                 break;
                             }
-                        case CIDAQChannel frDqCh:
+                        case CIDAQChannel ciCh:
                             {
-                                niBoard.cichannels.Add(ch as CIDAQChannel);
+                                niBoard.cichannels.Add(ciCh);
 
-                                if (frDqCh.MeasurementType == CIMeasurementType.DutyCycle)
+                                if (ciCh.MeasurementType == CIMeasurementType.DutyCycle)
                                 {
                                     // Duty-cycle channels produce two values per sample, and run's
                                     // duty-cycle branch relies on that by reading values[v] and
                                     // values[v + 1].
-                                    niBoard.citask.CIChannels.CreateDutyCycleChannel(frDqCh.Name, "", 0.02, 1, CIDutyCycleStartingEdge.Rising, "");
+                                    niBoard.citask.CIChannels.CreateDutyCycleChannel(ciCh.Name, "", 0.02, 1, CIDutyCycleStartingEdge.Rising, "");
                                 }
-                                else if (frDqCh.MeasurementType == CIMeasurementType.Frequency)
+                                else if (ciCh.MeasurementType == CIMeasurementType.Frequency)
                                 {
-                                    niBoard.citask.CIChannels.CreateFrequencyChannel(frDqCh.Name, "", 2.0, 1000000, CIFrequencyStartingEdge.Rising, CIFrequencyMeasurementMethod.DynamicAveraging, 0.001, 4, CIFrequencyUnits.Hertz);
+                                    niBoard.citask.CIChannels.CreateFrequencyChannel(ciCh.Name, "", 2.0, 1000000, CIFrequencyStartingEdge.Rising, CIFrequencyMeasurementMethod.DynamicAveraging, 0.001, 4, CIFrequencyUnits.Hertz);
                                 }
                                 else
                                 {
                                     // A counter input with any other measurement type gets no task
                                     // channel, so it leaves cichannels as well.
                                     SmartFrameWork.Console.WriteLine("Unknown error:", "");
-                                    niBoard.cichannels.Remove(frDqCh);
+                                    niBoard.cichannels.Remove(ciCh);
                                 }
                                 break;
                             }
@@ -196,79 +196,79 @@ namespace NiDAQLib
                 // Tasks are started per board in a fixed order: analog out, analog in, static
                 // digital out, PWM out, digital in, counter out, counter in. A failure partway
                 // leaves earlier tasks running until Stop runs from the catch.
-                foreach (var niBoad in DicNiBoards.Values)
+                foreach (var board in DicNiBoards.Values)
                 {
-                    if (niBoad.aochannels.Count > 0)
+                    if (board.aochannels.Count > 0)
                     {
-                        niBoad.aotask.Control(TaskAction.Verify);
-                        niBoad.aowriter = new AnalogMultiChannelWriter(niBoad.aotask.Stream);
-                        niBoad.aotask.Start();
+                        board.aotask.Control(TaskAction.Verify);
+                        board.aowriter = new AnalogMultiChannelWriter(board.aotask.Stream);
+                        board.aotask.Start();
                     }
 
-                    if (niBoad.aichannels.Count > 0)
+                    if (board.aichannels.Count > 0)
                     {
-                        niBoad.aitask.Control(TaskAction.Verify);
-                        niBoad.aireader = new AnalogMultiChannelReader(niBoad.aitask.Stream);
-                        niBoad.aitask.Start();
+                        board.aitask.Control(TaskAction.Verify);
+                        board.aireader = new AnalogMultiChannelReader(board.aitask.Stream);
+                        board.aitask.Start();
                     }
 
-                    if (niBoad.dochannels.Count > 0)
+                    if (board.dochannels.Count > 0)
                     {
-                        niBoad.dotask.Control(TaskAction.Verify);
-                        niBoad.dowriter = new DigitalMultiChannelWriter(niBoad.dotask.Stream);
-                        niBoad.dotask.Start();
+                        board.dotask.Control(TaskAction.Verify);
+                        board.dowriter = new DigitalMultiChannelWriter(board.dotask.Stream);
+                        board.dotask.Start();
                     }
 
-                    if (niBoad.pwmdochannels.Count > 0)
+                    if (board.pwmdochannels.Count > 0)
                     {
                         // The PWM task is clocked at 100000 samples per second and runs
                         // continuously, so each buffer of 100000 samples below covers one second.
-                        niBoad.PwmDigitalOutputTask.Timing.ConfigureSampleClock(string.Format("/{0}", TargetInfo.PWM_Device), 100000, SampleClockActiveEdge.Rising, SampleQuantityMode.ContinuousSamples);
-                        niBoad.pwmdowriter = new DigitalMultiChannelWriter(niBoad.PwmDigitalOutputTask.Stream);
-                        niBoad.PwmDigitalOutputTask.Control(TaskAction.Verify);
+                        board.PwmDigitalOutputTask.Timing.ConfigureSampleClock(string.Format("/{0}", TargetInfo.PWM_Device), 100000, SampleClockActiveEdge.Rising, SampleQuantityMode.ContinuousSamples);
+                        board.pwmdowriter = new DigitalMultiChannelWriter(board.PwmDigitalOutputTask.Stream);
+                        board.PwmDigitalOutputTask.Control(TaskAction.Verify);
 
                         // Preloads one second of all-zero samples per line before Start; a
                         // continuous output task needs data in its buffer before it can start.
                         int pwmlen = 0;
-                        int[,] olddata = new int[niBoad.pwmdochannels.Count, 100000];
+                        int[,] samples = new int[board.pwmdochannels.Count, 100000];
 
-                        for (int i = 0; i < niBoad.pwmdochannels.Count; i++)
+                        for (int i = 0; i < board.pwmdochannels.Count; i++)
                         {
                             pwmlen = 0;
                             while (pwmlen < 100000)
                             {
-                                olddata[i, pwmlen] = 0;
+                                samples[i, pwmlen] = 0;
                                 pwmlen++;
                             }
                         }
 
-                        niBoad.pwmdowriter.WriteMultiSamplePort(false, olddata);
+                        board.pwmdowriter.WriteMultiSamplePort(false, samples);
                         // Run changes only the rows of dirty channels in these samples.
-                        niBoad.pwmdodata = olddata;
-                        niBoad.PwmDigitalOutputTask.Start();
+                        board.pwmdodata = samples;
+                        board.PwmDigitalOutputTask.Start();
                     }
 
-                    if (niBoad.dichannels.Count > 0)
+                    if (board.dichannels.Count > 0)
                     {
-                        niBoad.ditask.Control(TaskAction.Verify);
-                        niBoad.direader = new DigitalMultiChannelReader(niBoad.ditask.Stream);
-                        niBoad.ditask.Start();
+                        board.ditask.Control(TaskAction.Verify);
+                        board.direader = new DigitalMultiChannelReader(board.ditask.Stream);
+                        board.ditask.Start();
                     }
 
-                    if (niBoad.cochannels.Count > 0)
+                    if (board.cochannels.Count > 0)
                     {
                         // Counter output generates continuously on implicit timing; the 1000 is a
                         // buffer size and does not set the pulse frequency.
-                        niBoad.cotask.Timing.ConfigureImplicit(SampleQuantityMode.ContinuousSamples, 1000);
-                        niBoad.cowriter = new CounterMultiChannelWriter(niBoad.cotask.Stream);
-                        niBoad.cotask.Start();
+                        board.cotask.Timing.ConfigureImplicit(SampleQuantityMode.ContinuousSamples, 1000);
+                        board.cowriter = new CounterMultiChannelWriter(board.cotask.Stream);
+                        board.cotask.Start();
                     }
 
-                    if (niBoad.cichannels.Count > 0)
+                    if (board.cichannels.Count > 0)
                     {
-                        niBoad.citask.Control(TaskAction.Verify);
-                        niBoad.cireader = new CounterMultiChannelReader(niBoad.citask.Stream);
-                        niBoad.citask.Start();
+                        board.citask.Control(TaskAction.Verify);
+                        board.cireader = new CounterMultiChannelReader(board.citask.Stream);
+                        board.citask.Start();
                     }
                 }
 
@@ -292,56 +292,53 @@ namespace NiDAQLib
 
         /// <summary>
         /// Stops and disposes every task on every board and sets it to null. Run checks these
-        /// fields for null, and prepare has to build new boards after this. foundChannels is
-        /// assigned but never read.
+        /// fields for null, and prepare has to build new boards after this.
         /// </summary>
         public override void Stop()
         {
-            foreach (var niBoad in DicNiBoards.Values)
+            foreach (var board in DicNiBoards.Values)
             {
-                bool foundChannels = false;
-
-                if ((foundChannels = (niBoad.aotask != null)) == true)
+                if (board.aotask != null)
                 {
-                    niBoad.aotask.Stop();
-                    niBoad.aotask.Dispose();
-                    niBoad.aotask = null;
+                    board.aotask.Stop();
+                    board.aotask.Dispose();
+                    board.aotask = null;
                 }
-                if ((foundChannels = (niBoad.aitask != null)) == true)
+                if (board.aitask != null)
                 {
-                    niBoad.aitask.Stop();
-                    niBoad.aitask.Dispose();
-                    niBoad.aitask = null;
+                    board.aitask.Stop();
+                    board.aitask.Dispose();
+                    board.aitask = null;
                 }
-                if ((foundChannels = (niBoad.ditask != null)) == true)
+                if (board.ditask != null)
                 {
-                    niBoad.ditask.Stop();
-                    niBoad.ditask.Dispose();
-                    niBoad.ditask = null;
+                    board.ditask.Stop();
+                    board.ditask.Dispose();
+                    board.ditask = null;
                 }
-                if ((foundChannels = (niBoad.dotask != null)) == true)
+                if (board.dotask != null)
                 {
-                    niBoad.dotask.Stop();
-                    niBoad.dotask.Dispose();
-                    niBoad.dotask = null;
+                    board.dotask.Stop();
+                    board.dotask.Dispose();
+                    board.dotask = null;
                 }
-                if ((foundChannels = (niBoad.PwmDigitalOutputTask != null)) == true)
+                if (board.PwmDigitalOutputTask != null)
                 {
-                    niBoad.PwmDigitalOutputTask.Stop();
-                    niBoad.PwmDigitalOutputTask.Dispose();
-                    niBoad.PwmDigitalOutputTask = null;
+                    board.PwmDigitalOutputTask.Stop();
+                    board.PwmDigitalOutputTask.Dispose();
+                    board.PwmDigitalOutputTask = null;
                 }
-                if ((foundChannels = (niBoad.citask != null)) == true)
+                if (board.citask != null)
                 {
-                    niBoad.citask.Stop();
-                    niBoad.citask.Dispose();
-                    niBoad.citask = null;
+                    board.citask.Stop();
+                    board.citask.Dispose();
+                    board.citask = null;
                 }
-                if ((foundChannels = (niBoad.cotask != null)) == true)
+                if (board.cotask != null)
                 {
-                    niBoad.cotask.Stop();
-                    niBoad.cotask.Dispose();
-                    niBoad.cotask = null;
+                    board.cotask.Stop();
+                    board.cotask.Dispose();
+                    board.cotask = null;
                 }
             }
             base.Stop();

@@ -35,15 +35,13 @@ namespace NiDAQLib
                     // sets diffTimeSpan it stays zero.
                     ElapsedMilliseconds = (int)diffTimeSpan.TotalMilliseconds;
 
-                    foreach (var niBoad in DicNiBoards.Values)
+                    foreach (var board in DicNiBoards.Values)
                     {
-                        if (niBoad.aitask != null && niBoad.aichannels.Count > 0)
+                        if (board.aitask != null && board.aichannels.Count > 0)
                         {
-                            int len = niBoad.aichannels.Count;
+                            int len = board.aichannels.Count;
 
-                            double[] values;
-
-                            values = niBoad.aireader.ReadSingleSample();
+                            double[] values = board.aireader.ReadSingleSample();
 
                             for (int i = 0; i < len; i++)
                             {
@@ -56,26 +54,25 @@ namespace NiDAQLib
                                 if (values[i].ToString().ToUpper().CompareTo("NAN") == 0) continue;
                                 // Both bounds are strict, so a reading exactly at MinValue or
                                 // MaxValue is dropped and the previous value is kept.
-                                if (values[i] > niBoad.aichannels[i].MinValue && values[i] < niBoad.aichannels[i].MaxValue)
-                                    niBoad.aichannels[i].Value = String.Format("{0:f4}", Convert.ToDouble(values[i]));
+                                if (values[i] > board.aichannels[i].MinValue && values[i] < board.aichannels[i].MaxValue)
+                                    board.aichannels[i].Value = String.Format("{0:f4}", values[i]);
                             }
                         }
-                        if (niBoad.ditask != null && niBoad.dichannels.Count > 0)
+                        if (board.ditask != null && board.dichannels.Count > 0)
                         {
-                            bool[,] values;
-                            int len = niBoad.dichannels.Count;
-                            values = niBoad.direader.ReadSingleSampleMultiLine();
+                            int len = board.dichannels.Count;
+                            bool[,] values = board.direader.ReadSingleSampleMultiLine();
                             for (int i = 0; i < len; i++)
                             {
                                 if (values.GetLength(0) < len) continue;
                                 // Only line 0 of each channel's row is published. Row i is taken
                                 // to be channel i, following the order channels were added in
                                 // prepare.
-                                niBoad.dichannels[i].Value = "" + values[i, 0];
+                                board.dichannels[i].Value = "" + values[i, 0];
                             }
                         }
 
-                        if (niBoad.citask != null && niBoad.cichannels.Count > 0)
+                        if (board.citask != null && board.cichannels.Count > 0)
                         {
                             // upSpan is shared by all boards and by the PWM block, so counter
                             // reads start only after its count passes 1, and it is incremented
@@ -87,23 +84,21 @@ namespace NiDAQLib
                                 lastTimeStamp = DateTime.Now;
                                 diffTimeSpan = lastTimeStamp - prevTimeStamp;
 
-                                int len = niBoad.cichannels.Count;
-                                double[] values;
-
-                                values = niBoad.cireader.ReadSingleSampleDouble();
+                                int len = board.cichannels.Count;
+                                double[] values = board.cireader.ReadSingleSampleDouble();
 
                                 for (int i = 0, v = 0; i < len; i++, v++)
                                 {
                                     if (values.Length < len)
                                         continue;
 
-                                    CIDAQChannel chanel = niBoad.cichannels[i] as CIDAQChannel;
+                                    CIDAQChannel channel = board.cichannels[i];
 
-                                    if (chanel.MeasurementType == CIMeasurementType.DutyCycle)
+                                    if (channel.MeasurementType == CIMeasurementType.DutyCycle)
                                     {
                                         // The previous "a/b" pair is the fallback when the hardware
                                         // returns an over-range value; a fresh channel starts at 0/0.
-                                        string[] str = (chanel.Value ?? "0/0").ToString().Split('/');
+                                        string[] str = (channel.Value ?? "0/0").ToString().Split('/');
                                         double val0;
                                         // A value above 1.4e+300 is treated as no valid
                                         // measurement, and the previous duty value is kept. A
@@ -126,22 +121,22 @@ namespace NiDAQLib
                                             val1 = Convert.ToDouble(str[1]);
                                         }
                                         else
-                                            val1 = (1.0 / values[v + 1]);
+                                            val1 = 1.0 / values[v + 1];
 
-                                        chanel.Value = string.Format("{0:f4}/{1:f4}", val0, val1);
+                                        channel.Value = string.Format("{0:f4}/{1:f4}", val0, val1);
                                         // A duty-cycle channel takes two values.
                                         v++;
                                     }
                                     else
                                     {
-                                        if (values[v] > chanel.MinValue && values[v] < chanel.MaxValue)
-                                            chanel.Value = String.Format("{0:f4}", Convert.ToDouble(values[v]));
-                                        else chanel.Value = String.Format("{0:f4}", Convert.ToDouble(values[v]));
+                                        if (values[v] > channel.MinValue && values[v] < channel.MaxValue)
+                                            channel.Value = String.Format("{0:f4}", values[v]);
+                                        else channel.Value = String.Format("{0:f4}", values[v]);
                                     }
                                 }
                             }
                         }
-                        if (niBoad.PwmDigitalOutputTask != null && niBoad.pwmdochannels.Count > 0)
+                        if (board.PwmDigitalOutputTask != null && board.pwmdochannels.Count > 0)
                         {
                             if ((upSpan++) > 1)
                             {
@@ -150,119 +145,116 @@ namespace NiDAQLib
                                 diffTimeSpan = lastTimeStamp - prevTimeStamp;
                                 // A continuous PWM task is never done, so only a finite one is
                                 // waited for; the next write waits for room in the buffer.
-                                if (niBoad.PwmDigitalOutputTask.Timing.SampleQuantityMode != SampleQuantityMode.ContinuousSamples)
-                                    niBoad.PwmDigitalOutputTask.WaitUntilDone((int)SmartCore.TimeOut.WaitCycle10s);
+                                if (board.PwmDigitalOutputTask.Timing.SampleQuantityMode != SampleQuantityMode.ContinuousSamples)
+                                    board.PwmDigitalOutputTask.WaitUntilDone((int)SmartCore.TimeOut.WaitCycle10s);
                             }
                         }
 
-                        if (niBoad.dotask != null && niBoad.dochannels.Count > 0 && niBoad.dochannels[0].Direction == Direction.OUTPUT)
+                        if (board.dotask != null && board.dochannels.Count > 0 && board.dochannels[0].Direction == Direction.OUTPUT)
                         {
                             // Every line with a value is written with it, so untouched static
                             // output lines keep their level.
-                            bool[,] olddata = new bool[niBoad.dochannels.Count, 1];
+                            bool[,] data = new bool[board.dochannels.Count, 1];
 
-                            for (int i = 0; i < niBoad.dochannels.Count; i++)
+                            for (int i = 0; i < board.dochannels.Count; i++)
                             {
-                                if (niBoad.dochannels[i] == null)
+                                if (board.dochannels[i] == null)
                                     continue;
 
-                                if (niBoad.dochannels[i].Value == null)
+                                if (board.dochannels[i].Value == null)
                                     continue;
 
-                                int p = (int)(niBoad.dochannels[i].Line);
+                                int p = (int)(board.dochannels[i].Line);
                                 // A line value of 32 or more writes low; a smaller one writes
                                 // the channel's value.
-                                olddata[i, 0] = p >= 32 ? false : Convert.ToBoolean(niBoad.dochannels[i].Value);
+                                data[i, 0] = p >= 32 ? false : Convert.ToBoolean(board.dochannels[i].Value);
 
-                                niBoad.dochannels[i].Dirty = false;
+                                board.dochannels[i].Dirty = false;
                             }
 
-                            niBoad.dowriter.WriteSingleSampleMultiLine(false, olddata);
+                            board.dowriter.WriteSingleSampleMultiLine(false, data);
                         }
 
-                        if (niBoad.aotask != null && niBoad.aochannels.Count > 0)
+                        if (board.aotask != null && board.aochannels.Count > 0)
                         {
                             // Every channel with a value is written with it, so untouched analog
                             // outputs keep their level.
-                            double[] values = new double[niBoad.aochannels.Count];
+                            double[] values = new double[board.aochannels.Count];
 
-                            for (int i = 0; i < niBoad.aochannels.Count; i++)
+                            for (int i = 0; i < board.aochannels.Count; i++)
                             {
-                                if (niBoad.aochannels[i] == null)
+                                if (board.aochannels[i] == null)
                                     continue;
 
-                                if (niBoad.aochannels[i].Value == null)
+                                if (board.aochannels[i].Value == null)
                                     continue;
 
-                                values[i] = Convert.ToDouble(niBoad.aochannels[i].Value);
-                                niBoad.aochannels[i].Dirty = false;
+                                values[i] = Convert.ToDouble(board.aochannels[i].Value);
+                                board.aochannels[i].Dirty = false;
                             }
-                            niBoad.aowriter.WriteSingleSample(false, values);
+                            board.aowriter.WriteSingleSample(false, values);
                         }
 
-                        if (niBoad.PwmDigitalOutputTask != null && niBoad.pwmdochannels.Count > 0)
+                        if (board.PwmDigitalOutputTask != null && board.pwmdochannels.Count > 0)
                         {
                             int pwmlen = 0;
 
-                            if (niBoad.pwmdochannels.Count > 0)
+                            if (board.pwmdochannels.Count > 0)
                             {
                                 // One second of samples, 100000 at the 100000 Hz clock. Rows that
                                 // are not dirty keep the samples last written, so their lines go
                                 // on as before.
-                                int[,] olddata = niBoad.pwmdodata;
+                                int[,] samples = board.pwmdodata;
 
-                                for (int i = 0; i < niBoad.pwmdochannels.Count; i++)
+                                for (int i = 0; i < board.pwmdochannels.Count; i++)
                                 {
-                                    if (niBoad.pwmdochannels[i] == null)
+                                    if (board.pwmdochannels[i] == null)
                                         continue;
 
-                                    if (niBoad.pwmdochannels[i].Dirty == false)
+                                    if (!board.pwmdochannels[i].Dirty)
                                         continue;
 
                                     pwmlen = 0;
-                                    Array.Clear(olddata, i * 100000, 100000);
+                                    Array.Clear(samples, i * 100000, 100000);
 
-                                    if (niBoad.pwmdochannels[i].Value == null)
+                                    if (board.pwmdochannels[i].Value == null)
                                     {
                                         // A dirty channel with a null Value holds its bit, 1 <<
                                         // (Line + PWM_Start), for the whole second, or writes 0
                                         // when that sum is 32 or more.
                                         while (pwmlen < 100000)
                                         {
-                                            int p = (int)(niBoad.pwmdochannels[i].Line + TargetInfo.PWM_Start);
+                                            int p = (int)(board.pwmdochannels[i].Line + TargetInfo.PWM_Start);
 
-                                            // The cast applies to the literal before the shift, so
-                                            // the result is an int bit mask.
-                                            olddata[i, pwmlen] = p >= 32 ? 0 : (byte)(1) << p;
+                                            samples[i, pwmlen] = p >= 32 ? 0 : 1 << p;
                                             pwmlen++;
                                         }
                                     }
                                     else
                                     {
-                                        string value = niBoad.pwmdochannels[i].Value.ToString();
+                                        string value = board.pwmdochannels[i].Value.ToString();
 
                                         // The comma form is read as pairs of frequency and length;
                                         // an odd count of items throws on values[k + 1].
                                         if (value.Contains(","))
                                         {
-                                            char[] delimiterChars = { ',' };
-                                            string[] values = value.Split(delimiterChars);
+                                            string[] values = value.Split(',');
 
                                             for (int k = 0; k < values.Length; k += 2)
                                             {
                                                 double freq = Convert.ToDouble(values[k]);
                                                 long len = Convert.ToInt64(values[k + 1]);
 
-                                                // TimingLen is 100 and deviceTicks is 1000. onTicks
+                                                // timingLen is 100 and deviceTicks is 1000. onTicks
                                                 // is freq times 100, so a freq of 0.5 gives 50.
-                                                int TimingLen = 100000 / 1000;
-                                                int deviceTicks = 100000 / TimingLen;
-                                                int onTicks = (int)(freq * TimingLen);
+                                                int timingLen = 100000 / 1000;
+                                                int deviceTicks = 100000 / timingLen;
+                                                int onTicks = (int)(freq * timingLen);
 
                                                 // freqOnTime is 1000 times freq times len times
                                                 // 1000; freq 0.5 and len 2 give 1000000. Writing
                                                 // stops at the 100000 columns.
-                                                int freqOnTime = (int)deviceTicks * (int)(freq * len * 1000);
+                                                int freqOnTime = deviceTicks * (int)(freq * len * 1000);
 
                                                 long val;
 
@@ -273,16 +265,16 @@ namespace NiDAQLib
                                                         for (int i1 = 0; i1 < onTicks; i1++)
                                                         {
                                                             val = 0;
-                                                            int p = (int)(niBoad.pwmdochannels[i].Line + TargetInfo.PWM_Start);
-                                                            val |= (byte)(1) << p;
+                                                            int p = (int)(board.pwmdochannels[i].Line + TargetInfo.PWM_Start);
+                                                            val |= 1 << p;
 
-                                                            int len1 = TimingLen;
+                                                            int len1 = timingLen;
 
                                                             // Pre-decrement writes 99 samples per pass of
-                                                            // TimingLen 100, not 100.
+                                                            // timingLen 100, not 100.
                                                             while (--len1 > 0 && pwmlen < 100000)
                                                             {
-                                                                olddata[i, pwmlen] = (int)val;
+                                                                samples[i, pwmlen] = (int)val;
                                                                 pwmlen++;
                                                             }
                                                         }
@@ -294,9 +286,9 @@ namespace NiDAQLib
                                                 while (pwmlen < freqOnTime + 100000 && pwmlen < 100000)
                                                 {
                                                     val = 0;
-                                                    int p = (int)(niBoad.pwmdochannels[i].Line + TargetInfo.PWM_Start);
-                                                    val |= (byte)(1) << p;
-                                                    olddata[i, pwmlen] = (int)val;
+                                                    int p = (int)(board.pwmdochannels[i].Line + TargetInfo.PWM_Start);
+                                                    val |= 1 << p;
+                                                    samples[i, pwmlen] = (int)val;
                                                     pwmlen++;
                                                 }
 
@@ -305,9 +297,9 @@ namespace NiDAQLib
                                                 while (pwmlen < 100000)
                                                 {
                                                     val = 0;
-                                                    int p = (int)(niBoad.pwmdochannels[i].Line + TargetInfo.PWM_Start);
-                                                    val |= (byte)(0) << p;
-                                                    olddata[i, pwmlen] = (int)val;
+                                                    int p = (int)(board.pwmdochannels[i].Line + TargetInfo.PWM_Start);
+                                                    val |= 0 << p;
+                                                    samples[i, pwmlen] = (int)val;
                                                     pwmlen++;
                                                 }
                                             }
@@ -322,9 +314,9 @@ namespace NiDAQLib
 
                                             if (freq > 0)
                                             {
-                                                int TimingLen = 100000 / 1000;
-                                                int deviceTicks = 100000 / TimingLen;
-                                                int onTicks = (int)(freq * TimingLen);
+                                                int timingLen = 100000 / 1000;
+                                                int deviceTicks = 100000 / timingLen;
+                                                int onTicks = (int)(freq * timingLen);
 
                                                 long val;
 
@@ -335,14 +327,14 @@ namespace NiDAQLib
                                                     for (int i1 = 0; i1 < onTicks; i1++)
                                                     {
                                                         val = 0;
-                                                        int p = (int)(niBoad.pwmdochannels[i].Line + TargetInfo.PWM_Start);
-                                                        val |= (byte)(1) << p;
+                                                        int p = (int)(board.pwmdochannels[i].Line + TargetInfo.PWM_Start);
+                                                        val |= 1 << p;
 
-                                                        int len = TimingLen;
+                                                        int len = timingLen;
 
                                                         while (--len > 0 && pwmlen < 100000)
                                                         {
-                                                            olddata[i, pwmlen] = (int)val;
+                                                            samples[i, pwmlen] = (int)val;
                                                             pwmlen++;
                                                         }
                                                     }
@@ -352,29 +344,29 @@ namespace NiDAQLib
                                             {
                                                 while (pwmlen < 100000)
                                                 {
-                                                    int p = (int)(niBoad.pwmdochannels[i].Line + TargetInfo.PWM_Start);
+                                                    int p = (int)(board.pwmdochannels[i].Line + TargetInfo.PWM_Start);
 
-                                                    olddata[i, pwmlen] = p >= 32 ? 0 : (byte)(1) << p;
+                                                    samples[i, pwmlen] = p >= 32 ? 0 : 1 << p;
                                                     pwmlen++;
                                                 }
                                             }
                                         }
                                     }
 
-                                    niBoad.pwmdochannels[i].Dirty = false;
+                                    board.pwmdochannels[i].Dirty = false;
                                 }
 
                                 // The write is not auto-started and the task is already running,
                                 // so this queues another second of samples on the continuous
                                 // stream.
-                                niBoad.pwmdowriter.WriteMultiSamplePort(false, olddata);
+                                board.pwmdowriter.WriteMultiSamplePort(false, samples);
                             }
                         }
                     }
 
                     // Logs an error every cycle while the configuration has no channels, but the
                     // loop keeps running.
-                    if (((DAQConfig)TargetInfo.Config).Channels.Count == 0) Logger.Error("No Channels");
+                    if (TargetInfo.Config.Channels.Count == 0) Logger.Error("No Channels");
 
                     Thread.Sleep((int)Interval);
                 }
