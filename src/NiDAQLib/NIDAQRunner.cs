@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using log4net;
 using SmartFrameWork;
 using SmartFrameWork.SmartLicence;
@@ -19,12 +18,10 @@ namespace NiDAQLib
         [Browsable(false)]
         public ILog Logger
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.logger;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.logger = value;
@@ -33,7 +30,6 @@ namespace NiDAQLib
 
         public Type InfoType
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return typeof(NIDAQInfo);
@@ -42,14 +38,12 @@ namespace NiDAQLib
 
         public string Extension
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return ".NiDAQ";
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CanRun(ActionContext context)
         {
             // Licensing gates only starting; CanStop skips this check so a running task can still
@@ -64,7 +58,6 @@ namespace NiDAQLib
             return info != null && info.Engine != null && info.Engine.Status != TaskStatus.Running;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CanStop(ActionContext context)
         {
             NIDAQInfo info = context.Selection as NIDAQInfo;
@@ -73,7 +66,6 @@ namespace NiDAQLib
             return info != null && info.Engine != null && info.Engine.Status == TaskStatus.Running;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Run(ActionContext context)
         {
             try
@@ -87,14 +79,13 @@ namespace NiDAQLib
                     Console.WriteLine(info.Text + ":", "");
                 }
             }
-            catch (Exception value)
+            catch (Exception ex)
             {
-                SmartFrameWork.Utils.DialogUtils.ShowError("Erreur à l'exécution de NiDAQLib", value);
-                this.Logger.Error("Erreur à l'exécution de NiDAQLib", value);
+                SmartFrameWork.Utils.DialogUtils.ShowError("Erreur à l'exécution de NiDAQLib", ex);
+                this.Logger.Error("Erreur à l'exécution de NiDAQLib", ex);
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Stop(ActionContext context)
         {
             try
@@ -106,14 +97,13 @@ namespace NiDAQLib
                     Console.WriteLine(info.Text + ": terminated", "");
                 }
             }
-            catch (Exception value)
+            catch (Exception ex)
             {
-                SmartFrameWork.Utils.DialogUtils.ShowError("Erreur à l'arrêt de NiDAQLib", value);
+                SmartFrameWork.Utils.DialogUtils.ShowError("Erreur à l'arrêt de NiDAQLib", ex);
                 this.Logger.Error("Erreur à l'arrêt de NiDAQLib");
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static NIDAQRunner()
         {
             // Runs once before the first use of the type, so a failed license check makes every
@@ -121,7 +111,6 @@ namespace NiDAQLib
             LicenseManager.Validate(typeof(NIDAQRunner));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NIDAQRunner()
         {
             // Loaded per instance and read on every CanRun call.

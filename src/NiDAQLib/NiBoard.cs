@@ -1,7 +1,6 @@
 using NationalInstruments.DAQmx;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 
 namespace NiDAQLib
 {
@@ -46,7 +45,6 @@ namespace NiDAQLib
         public int[,] pwmdodata;
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NiBoard(string name)
         {
             this.name = "";
@@ -78,27 +76,21 @@ namespace NiDAQLib
 
         public string Name
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                string result = name;
-                return result;
+                return name;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 name = value;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            string name = Name;
-            return name;
+            return Name;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static NiBoard()
         {
             // Validate throws when no license is granted, so no board can be created without one.

@@ -3,7 +3,6 @@ using SmartCore;
 using SmartFrameWork;
 using System;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 
 namespace ScriptLib
 {
@@ -12,7 +11,6 @@ namespace ScriptLib
     {
         private NIDAQRunner runner;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected NIDAQInfo GetFileInfo(string name)
         {
             // The active workspace item may not be a project, and then no configuration can be
@@ -27,7 +25,6 @@ namespace ScriptLib
             return null;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Start(string name)
         {
             // False covers both a missing configuration and a runner that refuses, so callers
@@ -49,7 +46,6 @@ namespace ScriptLib
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Stop(string name)
         {
             NIDAQInfo fileInfo = GetFileInfo(name);
@@ -67,14 +63,12 @@ namespace ScriptLib
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NiDaqScript()
         {
             // One runner serves every Start and Stop call made through this instance.
             runner = new NIDAQRunner();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static NiDaqScript()
         {
             // Validate throws when no license is granted, so the type then fails to initialise and
