@@ -43,7 +43,7 @@ namespace NiDAQLib
         {
             // A missing file leaves the current config and grid untouched rather than clearing
             // them.
-            if (System.IO.File.Exists(fileName) == true)
+            if (System.IO.File.Exists(fileName))
             {
                 XMLParser<DAQConfig> parser = new XMLParser<DAQConfig>();
                 this.Config = parser.Open(fileName);
@@ -69,8 +69,7 @@ namespace NiDAQLib
             }
             get
             {
-                DAQConfig result = this.config;
-                return result;
+                return this.config;
 
             }
         }

@@ -17,9 +17,9 @@ namespace NiDAQLib
 
         public NIFolderInfo()
         {
-            this.Name = ("NIDAQINFO");
-            this.Text = ("NI DAQ Resource files");
-            this.Image = ("{22000cf9-339c-4129-80a6-8d14615470d9}");
+            this.Name = "NIDAQINFO";
+            this.Text = "NI DAQ Resource files";
+            this.Image = "{22000cf9-339c-4129-80a6-8d14615470d9}";
         }
     }
 }

@@ -98,7 +98,7 @@ namespace NiDAQLib
 				{
 					// Nodes built in the constructor get no Tag, so selecting one of them yields
 					// null here.
-					if(treeView.SelectedNode.Tag != null && treeView.SelectedNode.Tag is ISelectable)
+					if(treeView.SelectedNode.Tag is ISelectable)
 					{
 						return treeView.SelectedNode.Tag as ISelectable;
 					}
@@ -131,7 +131,7 @@ namespace NiDAQLib
 
 			get 
 			{ 
-				return (ActionGroup)base.ContextAction; 
+				return base.ContextAction; 
 			}
 
 			set 
@@ -257,12 +257,12 @@ namespace NiDAQLib
 
 			// External access lists only the physical channels wired to connectors. An empty array
 			// still leaves its group node in the tree, just with no children.
-			string[] aiChannels = (string[])DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.AI, PhysicalChannelAccess.External);
-			string[] aoChannels = (string[])DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.AO, PhysicalChannelAccess.External);
-			string[] ciChannels = (string[])DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CI, PhysicalChannelAccess.External);
-			string[] coChannels = (string[])DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CO, PhysicalChannelAccess.External);
-			string[] diChannels = (string[])DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.DILine, PhysicalChannelAccess.External);
-			string[] doChannels = (string[])DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.DOLine, PhysicalChannelAccess.External);
+			string[] aiChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.AI, PhysicalChannelAccess.External);
+			string[] aoChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.AO, PhysicalChannelAccess.External);
+			string[] ciChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CI, PhysicalChannelAccess.External);
+			string[] coChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CO, PhysicalChannelAccess.External);
+			string[] diChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.DILine, PhysicalChannelAccess.External);
+			string[] doChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.DOLine, PhysicalChannelAccess.External);
 
 			#region Analog Output
 
@@ -346,17 +346,14 @@ namespace NiDAQLib
 		{
 			// Drags are started only for channel nodes; any other item, and a group node, which
 			// has no parent, is ignored.
-			bool nodeIsHere = e.Item is TreeNode && ((TreeNode)e.Item).Parent != null;
-			TreeNode nodo;
-			if(nodeIsHere)
-				nodo=e.Item as TreeNode;
-			else 
+			TreeNode node = e.Item as TreeNode;
+			if(node == null || node.Parent == null)
 				return;
 
 			// The leading slash goes in front of the channel, e.g. "Dev1/ai0 (in)" becomes
 			// "/Dev1/ai0", an input.
-			string strCh = string.Format("/{0}", nodo.Text.Split(' ')[0]);
-			DataElementIdentifier dataElementDrag = new DataElementIdentifier(strCh, nodo.Text.EndsWith("(in)") ? Direction.Input : Direction.Output);
+			string channel = string.Format("/{0}", node.Text.Split(' ')[0]);
+			DataElementIdentifier dataElementDrag = new DataElementIdentifier(channel, node.Text.EndsWith("(in)") ? Direction.Input : Direction.Output);
 			// Copy is the only effect offered, so a drop target cannot treat the drag as a move.
 			DoDragDrop(dataElementDrag, DragDropEffects.Copy);
 		}

@@ -1,4 +1,3 @@
-using NiDAQLib;
 using SmartFrameWork;
 
 namespace NiDAQLib

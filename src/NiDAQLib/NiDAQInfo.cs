@@ -208,7 +208,7 @@ namespace NiDAQLib
 
         	NIDAQManager manager=project.Repository.Managers[NIDAQManager.TYPE] as NIDAQManager;
 
-            List<DAQChannel> channelist = new List<DAQChannel>();
+            List<DAQChannel> channels = new List<DAQChannel>();
 
             //AODAQChannel
             string[] aophysicalChannels=DaqSystem.Local.GetPhysicalChannels (PhysicalChannelTypes.AO, PhysicalChannelAccess.External);
@@ -217,7 +217,7 @@ namespace NiDAQLib
                 AODAQChannel aochannel = new AODAQChannel();
                 aochannel.Name = aophysicalChannel;
                 aochannel.Direction = SmartCore.Direction.Output;
-                channelist.Add(aochannel);
+                channels.Add(aochannel);
             }
 
             //AIDAQChannel
@@ -227,7 +227,7 @@ namespace NiDAQLib
                 AIDAQChannel aichannel = new AIDAQChannel();
                 aichannel.Name = aiphysicalChannel;
                 aichannel.Direction = SmartCore.Direction.Input;
-                channelist.Add(aichannel);
+                channels.Add(aichannel);
             }
 
             //DIDAQChannel
@@ -237,7 +237,7 @@ namespace NiDAQLib
                 IODAQChannel dichannel = new IODAQChannel();
                 dichannel.Name = diphysicalChannel;
                 dichannel.Direction = SmartCore.Direction.Input;
-                channelist.Add(dichannel);
+                channels.Add(dichannel);
                 
             }
 
@@ -248,32 +248,32 @@ namespace NiDAQLib
                 IODAQChannel dochannel = new IODAQChannel();
                 dochannel.Name = dophysicalChannel;
                 dochannel.Direction = SmartCore.Direction.Output;
-                channelist.Add(dochannel);
+                channels.Add(dochannel);
             }
 
             //CIDAQChannel
-            string[] ci0physicalChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CI, PhysicalChannelAccess.External);
-            foreach (string cichannel0 in ci0physicalChannels)
+            string[] ciphysicalChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CI, PhysicalChannelAccess.External);
+            foreach (string ciphysicalChannel in ciphysicalChannels)
             {
                 CIDAQChannel cichannel = new CIDAQChannel();
-                cichannel.Name = cichannel0;
+                cichannel.Name = ciphysicalChannel;
                 cichannel.Direction = SmartCore.Direction.Input;
-                channelist.Add(cichannel);
+                channels.Add(cichannel);
             }
 
             //CODAQChannel
-            string[] co0physicalChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CO, PhysicalChannelAccess.External);
-            foreach (string cochannel0 in co0physicalChannels)
+            string[] cophysicalChannels = DaqSystem.Local.GetPhysicalChannels(PhysicalChannelTypes.CO, PhysicalChannelAccess.External);
+            foreach (string cophysicalChannel in cophysicalChannels)
             {
                 CODAQChannel cochannel = new CODAQChannel();
-                cochannel.Name = cochannel0;
+                cochannel.Name = cophysicalChannel;
                 cochannel.Direction = SmartCore.Direction.Output;
-                channelist.Add(cochannel);
+                channels.Add(cochannel);
             }
             
             // The whole channel list is replaced, and any earlier edits to channels are lost, as
             // the Refresh prompt warns.
-            Config.Channels = channelist;
+            Config.Channels = channels;
 			manager.AddModel(this.Text,Config);
 
 			XMLParser<DAQConfig> parser= new XMLParser<DAQConfig>();
@@ -310,7 +310,7 @@ namespace NiDAQLib
 			string filename = this.FullName;
 			// Without a saved file the hardware is searched, which also writes the file, so the
 			// next validation loads it instead.
-			if(!System.IO.File.Exists((filename)))
+			if(!System.IO.File.Exists(filename))
 			{
 				SearchHardware();
 			}

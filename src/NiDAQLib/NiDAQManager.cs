@@ -24,8 +24,7 @@ namespace NiDAQLib
         /// </summary>
         public void AddModel(string name, DAQConfig model)
         {
-            var from = Elements.ContainsKey(name);
-            if (from)
+            if (Elements.ContainsKey(name))
             {
                 Elements.Remove(name);
             }
