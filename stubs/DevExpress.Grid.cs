@@ -1,4 +1,4 @@
-// Stand-in for DevExpress XtraGrid (with the DevExpress.Data and DevExpress.Utils namespaces it uses):
+// Stand-in for DevExpress XtraGrid (with the DevExpress.Data namespace it uses):
 // a GridControl showing the rows of its DataSource in a hosted DataGridView, with the columns of its
 // GridView (FieldName, Caption, Visible, VisibleIndex order, Width, AllowEdit/ReadOnly). Grouping and
 // sorting (GroupCount, SortInfo) and the filter options are only recorded.
@@ -13,11 +13,6 @@ using DevExpress.XtraGrid.Views.Grid;
 namespace DevExpress.Data
 {
     public enum ColumnSortOrder { None, Ascending, Descending }
-}
-
-namespace DevExpress.Utils
-{
-    public enum DefaultBoolean { True, False, Default }
 }
 
 namespace DevExpress.XtraGrid
@@ -130,11 +125,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public void BeginInit() { }
         public void EndInit() { }
     }
-}
-
-namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
-{
-    public class GridHitInfo { }
 }
 
 namespace DevExpress.XtraGrid.Columns

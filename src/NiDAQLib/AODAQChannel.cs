@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using SmartFrameWork;
 using SmartCore;
-using NationalInstruments.DAQmx;
 
 namespace NiDAQLib
 {

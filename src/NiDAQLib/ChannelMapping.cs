@@ -1,5 +1,4 @@
 using SmartFrameWork;
-using NationalInstruments.DAQmx;
 
 namespace NiDAQLib
 {

@@ -1,4 +1,3 @@
-using NationalInstruments.DAQmx;
 using SmartCore;
 using SmartFrameWork;
 using System;

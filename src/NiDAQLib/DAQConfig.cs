@@ -2,8 +2,6 @@ using NationalInstruments.DAQmx;
 using SmartCore;
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
-using System.Xml.Serialization;
 
 namespace NiDAQLib
 {

@@ -1,9 +1,6 @@
-using NationalInstruments.DAQmx;
 using SmartCore;
 using SmartFrameWork;
-using System;
 using System.ComponentModel;
-using System.Windows.Forms;
 using System.Xml.Serialization;
 
 namespace NiDAQLib

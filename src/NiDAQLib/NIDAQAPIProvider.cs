@@ -1,4 +1,3 @@
-using NationalInstruments.DAQmx;
 using PythonLib;
 using ScriptLib;
 using System;

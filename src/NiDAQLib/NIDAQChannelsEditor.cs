@@ -1,20 +1,6 @@
 using System;
 using System.ComponentModel;
-using System.Windows.Forms;
-
-using System.IO;
-using System.Management;
-using System.Net.Sockets;
-using Microsoft.Win32;
 using SmartFrameWork;
-
-using NationalInstruments.DAQmx;
-using NationalInstruments;
-
-using DevExpress.XtraEditors;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
-
 
 namespace NiDAQLib
 {

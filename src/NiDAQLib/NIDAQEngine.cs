@@ -3,16 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using SmartFrameWork;
 using SmartCore;
-using IronPython.Runtime;
-using System.Windows.Forms;
-using NationalInstruments;
 using NationalInstruments.DAQmx;
-using DevExpress.XtraEditors;
-using System.Drawing.Printing;
-using System.IO;
-using log4net;
-using log4net.Appender;
-using System.Collections.Concurrent;
 
 namespace NiDAQLib
 {

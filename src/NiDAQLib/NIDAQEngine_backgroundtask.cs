@@ -1,14 +1,8 @@
-using IronPython.Runtime;
-using log4net;
-using log4net.Appender;
-using NationalInstruments;
 using NationalInstruments.DAQmx;
 using SmartCore;
 using SmartFrameWork;
 using System;
-using System.Collections.Concurrent;
 using System.Threading;
-using System.Windows.Forms;
 
 namespace NiDAQLib
 {

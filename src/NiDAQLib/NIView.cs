@@ -1,24 +1,12 @@
 namespace NiDAQLib
 {
-	using System;
-	using System.Collections.Generic;
 	using System.ComponentModel;
-	using System.Drawing;
 
 	using SmartFrameWork;
 	using NationalInstruments.DAQmx;
 	using SmartCore;
 	using System.Windows.Forms;
-	using System.Management;
-	using log4net;
-	using IronPython.Hosting;
-	using Microsoft.Scripting.Hosting;
 	using PythonLib;
-	using System.Drawing.Text;
-	using CookComputing.XmlRpc;
-	using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-	using DevExpress.XtraGrid.Columns;
-	using DevExpress.Utils;
 	using DevExpress.XtraBars;
 
 	/// <summary>

@@ -1,11 +1,6 @@
 using CookComputing.XmlRpc;
 using SmartCore.ScriptInterface;
 using SmartCore.Auxiliary;
-using ScriptLib;
-using System.Windows.Forms;
-using System.Security.Cryptography;
-using NiDAQLib;
-using NationalInstruments.DAQmx;
 
 namespace ScriptLib
 {
