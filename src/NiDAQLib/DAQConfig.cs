@@ -44,7 +44,8 @@ namespace NiDAQLib
                         channel.MinValue = devices[channel.Device].AOVoltageRanges[0];
                     if (channel.MaxValue == 0)
                         channel.MaxValue = devices[channel.Device].AOVoltageRanges[1];
-                    // Only input channels go on to the input ranges below.
+                    // Only channels whose Direction is AI (analog and counter inputs) go on to
+                    // the input ranges below; a digital input line takes the output ranges.
                     continue;
                 }
 
